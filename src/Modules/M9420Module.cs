@@ -494,7 +494,7 @@ namespace Keysight.M9420.Modules
                 return true;
             }
 
-            if (M9420Receiver.AcquisitionTrigger.Mode == AcquisitionTriggerMode.Free)
+            if (M9420Receiver.AcquisitionTrigger.Mode == AcquisitionTriggeringModes.Immediate)
             {
                 // No need to wait for arm in free run mode
                 IsArmed = true;
@@ -518,7 +518,7 @@ namespace Keysight.M9420.Modules
                 return true;
             }
             
-            if (M9420Receiver.AcquisitionTrigger.Mode == AcquisitionTriggerMode.Free)
+            if (M9420Receiver.AcquisitionTrigger.Mode == AcquisitionTriggeringModes.Immediate)
             {
                 // No need to wait for trigger in free run mode
                 IsTriggered = true;
@@ -633,7 +633,7 @@ namespace Keysight.M9420.Modules
         public void ReadPowerServoManitudeData(ref double[] Data)
         {
             if(PowerServo.AcquisitionMode != AcquisitionMode.FFT)
-                 throw new ComErrorException(-2147203117, string.Format("Unable to GetManitudeData in {0} mode.", PowerServo.AcquisitionMode.GetAttribute()));
+                 throw new ComErrorException(-2147203117, string.Format("Unable to GetManitudeData in {0} mode.", Description.GetAttribute(PowerServo.AcquisitionMode)));
 
             int DataLength = FFTAcquisition.Samples;
             bool Overload = false;
@@ -719,7 +719,7 @@ namespace Keysight.M9420.Modules
         {
             if (this.AcquisitionMode != AcquisitionMode.Spectrum)
                 throw new ComErrorException(-2147203117,
-                       string.Format("Unable to GetPowerSpectrum in {0} mode.", this.AcquisitionMode.GetAttribute()));
+                       string.Format("Unable to GetPowerSpectrum in {0} mode.", Description.GetAttribute(this.AcquisitionMode)));
             if (!ArmCalled)
                 throw new ComErrorException(-2147203108, "Arm() must be called before GetPowerSpectrum()");
             if (this.SpectrumAcquisition.Bins <= 0)
@@ -746,7 +746,7 @@ namespace Keysight.M9420.Modules
         {
             if (this.AcquisitionMode != AcquisitionMode.IQ)
                 throw new ComErrorException(-2147203117,
-                       string.Format("Unable to GetIQData in {0} mode.", this.AcquisitionMode.GetAttribute()));
+                       string.Format("Unable to GetIQData in {0} mode.", Description.GetAttribute(this.AcquisitionMode)));
             if (!ArmCalled)
                 throw new ComErrorException(-2147203108, "Arm() must be called before GetIQData()");
             if (Data == null || Samples != Data.Length / 2)
@@ -774,7 +774,7 @@ namespace Keysight.M9420.Modules
         {
              if (this.AcquisitionMode != AcquisitionMode.Power)
                 throw new ComErrorException(-2147203117,
-                       string.Format("Unable to GetPower in {0} mode.", this.AcquisitionMode.GetAttribute()));
+                       string.Format("Unable to GetPower in {0} mode.", Description.GetAttribute(this.AcquisitionMode)));
              if (!ArmCalled)
                  throw new ComErrorException(-2147203108, "Arm() must be called before GetPower()");
 
@@ -792,7 +792,7 @@ namespace Keysight.M9420.Modules
         {
             if (this.AcquisitionMode != AcquisitionMode.FFT)
                 throw new ComErrorException(-2147203117,
-                       string.Format("Unable to GetFFTPower in {0} mode.", this.AcquisitionMode.GetAttribute()));
+                       string.Format("Unable to GetFFTPower in {0} mode.", Description.GetAttribute(this.AcquisitionMode)));
             if (!ArmCalled)
                 throw new ComErrorException(-2147203108, "Arm() must be called before GetFFTPower()");
 
@@ -809,7 +809,7 @@ namespace Keysight.M9420.Modules
         {
             if (this.AcquisitionMode != AcquisitionMode.FFT)
                 throw new ComErrorException(-2147203117,
-                       string.Format("Unable to GetManitudeData in {0} mode.", this.AcquisitionMode.GetAttribute()));
+                       string.Format("Unable to GetManitudeData in {0} mode.", Description.GetAttribute(this.AcquisitionMode)));
             if (!ArmCalled)
                 throw new ComErrorException(-2147203108, "Arm() must be called before GetManitudeData()");
 

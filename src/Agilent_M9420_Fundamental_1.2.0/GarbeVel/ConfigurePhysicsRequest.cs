@@ -3003,7 +3003,7 @@ namespace Keysight.M9420
             m_PowerServoRequest.ArbSampleRate = SampleRate;
             m_PowerServoRequest.ArbRmsValue = RmsPower;
             m_PowerServoRequest.ArbScaleFactor = ScaleFactor;
-            m_PowerServoRequest.ArbRfBlankingMarker = RfBlankingMarker;
+            m_PowerServoRequest.ArbRfBlankingMarker = (Agilent.SAPhysics.PowerServo.SigGenMarker)RfBlankingMarker;
 
 
             //Call PS

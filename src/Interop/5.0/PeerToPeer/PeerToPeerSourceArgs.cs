@@ -6,7 +6,7 @@ namespace Keysight.TelvaTor.PeerToPeer
     {
         public string ReferenceName { get; set; }
 
-        public Keysight.TelvaTor.ArbDataFormat ModulationType { get; set; }
+        public ArbDataFormat ModulationType { get; set; }
 
         public PeerToPeerDataFormatEnum DataFormat { get; set; }
 

@@ -1,6 +1,4 @@
 using System;
-using Keysight.M9420.TelvaTor;
-using Keysight.M9420.Quantity;
 using Keysight.M9420.Util;
 using Description = Keysight.M9420.Util.Description;
 

@@ -1,7 +1,5 @@
 using System;
 using System.Runtime.InteropServices;
-using Keysight.M9420.Spectrum;
-using Keysight.M9420.Spectrogram;
 using Keysight.M9420.Util;
 
 namespace Keysight.M9420.Acquisition

@@ -25,6 +25,9 @@ namespace Keysight.TelvaTor.PeerToPeer
 
         [Description("Slave Consumer Peer-To-Peer Port Role")]
         SlaveConsumer = 3,
+
+        [Description("Two Way Peer-To-Peer Port Role")]
+        TwoWay = 4,
         #endregion
     }
     #endregion
