@@ -122,6 +122,15 @@ namespace Agilent.SAPhysics.PowerServo
             return iq;
         }
 
+        /// <summary>Magnitude (dBm) per bin of an FFT capture, in FFT order.</summary>
+        private static void Fft(AcquisitionInfo info, double toneOffset, double level, CompleteEventArgs r)
+        {
+            double sampleRate = info.Channels[0].IFBW * 1.25;
+            r.ActualFftSize = (int)info.FftLength;
+            int bin = (int)Math.Round(toneOffset / (sampleRate / r.ActualFftSize));
+            r.RawFftData = Bins(r.ActualFftSize, (bin % r.ActualFftSize + r.ActualFftSize) % r.ActualFftSize, level);
+        }
+
         private void Measure(PowerServoParameters p, CompleteEventArgs r)
         {
             Stopwatch watch = Stopwatch.StartNew();
@@ -157,12 +166,8 @@ namespace Agilent.SAPhysics.PowerServo
             }
             if ((actives & MeasurementActives.HWFFT) != 0)
             {
-                AcquisitionInfo info = p.HwFftAcquisitionInfo;
-                double sampleRate = info.Channels[0].IFBW * 1.25;
-                r.ActualFftSize = (int)info.FftLength;
-                r.FftPwrData = Level(p, centre, info.Channels[0].IFBW, source);
-                int bin = (int)Math.Round(toneOffset / (sampleRate / r.ActualFftSize));
-                r.RawFftData = Bins(r.ActualFftSize, (bin + r.ActualFftSize) % r.ActualFftSize, r.FftPwrData);
+                r.FftPwrData = Level(p, centre, p.HwFftAcquisitionInfo.Channels[0].IFBW, source);
+                Fft(p.HwFftAcquisitionInfo, toneOffset, r.FftPwrData, r);
                 r.FftPwrOverload = r.FftPwrData > maxLevel;
             }
             r.Time_SetupVsa = watch.Elapsed.TotalMilliseconds;
@@ -184,6 +189,10 @@ namespace Agilent.SAPhysics.PowerServo
                     source = next;
                     measured = Level(p, p.VsaCenterFreq, width, source);
                     count++;
+                }
+                if (p.PowerServoAcquisitionInfo.AcquisitionMode == AcquisitionMode.FFT)
+                {
+                    Fft(p.PowerServoAcquisitionInfo, p.VsgCenterFreq + p.VsgOffsetFreq - p.VsaCenterFreq, measured, r);
                 }
                 r.Pout_ChannelPower = measured;
                 r.ServoPass = Math.Abs(measured - p.TargetPout) <= p.PoutMargin;

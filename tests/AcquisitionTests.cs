@@ -1,4 +1,7 @@
+using System;
+using System.Linq;
 using Keysight.M9420;
+using Keysight.M9420.Acquisition;
 using Keysight.M9420.Modules;
 using Keysight.M9420.Util;
 using Xunit;
@@ -10,7 +13,7 @@ namespace Keysight.M9420.Tests
         [Fact]
         public void SimulatedIQDataAfterArmAndPowerRefusedBeforeArmOrInWrongMode()
         {
-            using (IM9420 module = new M9420ModuleFactory().Create(SessionTests.Resource, true, ""))
+            using (IM9420 module = SessionTests.Simulated())
             {
                 double power = 0;
                 bool overload = false;
@@ -27,6 +30,96 @@ namespace Keysight.M9420.Tests
                 double[] data = null;
                 module.GetIQData(0, 0, 1000, ref data, ref overload);
                 Assert.Equal(2000, data.Length);
+            }
+        }
+
+        private static IM9420 LoopedBack(double sourceFrequency)
+        {
+            IM9420 module = SessionTests.Hardware();
+            module.M9420Source.Frequency = sourceFrequency;
+            module.M9420Source.PowerLevel = -10;
+            module.M9420Source.OutputEnabled = true;
+            module.M9420Receiver.Frequency = 2e9;
+            return module;
+        }
+
+        private static void Acquire(IM9420 module, AcquisitionMode mode)
+        {
+            module.AcquisitionMode = mode;
+            module.Arm();
+            Assert.True(module.WaitUntilArmed(1000));
+            Assert.True(module.WaitUntilTriggered(1000));
+            Assert.True(module.WaitForData(1000));
+        }
+
+        [Fact]
+        public void EveryModeReturnsTheLoopedBackSource()
+        {
+            using (IM9420 module = LoopedBack(2e9))
+            {
+                bool overload = false;
+                module.IQAcquisition.Samples = 1000;
+                Acquire(module, AcquisitionMode.IQ);
+                double[] iq = null;
+                module.GetIQData(0, 0, 1000, ref iq, ref overload);
+                Assert.Equal(2000, iq.Length);
+                Assert.Equal(0.1, iq[0] * iq[0] + iq[1] * iq[1], 6);
+                Assert.Throws<ComErrorException>(() => module.GetIQData(0, 1, 1000, ref iq, ref overload));
+
+                double power = 0;
+                Acquire(module, AcquisitionMode.Power);
+                module.GetPower(0, ref power, ref overload);
+                Assert.Equal(-10, power);
+                Assert.False(overload);
+
+                module.SpectrumAcquisition.Span = 1e6;
+                module.SpectrumAcquisition.ResolutionBandwidth = 1e4;
+                Acquire(module, AcquisitionMode.Spectrum);
+                Assert.Equal(101, module.SpectrumAcquisition.Bins);
+                double[] spectrum = new double[101];
+                double fStart = 0, fDelta = 0;
+                module.GetPowerSpectrum(0, ref spectrum, ref overload, ref fStart, ref fDelta);
+                Assert.Equal(50, Array.IndexOf(spectrum, spectrum.Max()));
+                Assert.Equal(-10, spectrum[50]);
+                Assert.Equal(-5e5, fStart);
+                Assert.Equal(1e4, fDelta);
+
+                Acquire(module, AcquisitionMode.FFT);
+                module.GetFFTPower(0, ref power, ref overload);
+                Assert.Equal(-10, power);
+                double[] magnitude = null;
+                module.GetManitudeData(0, ref magnitude, ref overload);
+                Assert.Equal(512, magnitude.Length);
+                Assert.Throws<ComErrorException>(() => module.GetPower(0, ref power, ref overload));
+                module.Abort();
+            }
+        }
+
+        [Fact]
+        public void SourceOutsideTheReceiverBandReadsTheFloor()
+        {
+            using (IM9420 module = LoopedBack(2.5e9))
+            {
+                double power = 0;
+                bool overload = false;
+                Acquire(module, AcquisitionMode.Power);
+                module.GetPower(0, ref power, ref overload);
+                Assert.Equal(-120, power);
+            }
+        }
+
+        [Fact]
+        public void ExternallyTriggeredCaptureIsArmedThenTriggered()
+        {
+            using (IM9420 module = LoopedBack(2e9))
+            {
+                module.M9420Receiver.AcquisitionTrigger.Mode = AcquisitionTriggeringModes.External;
+                module.M9420Receiver.ExternalTrigger.Enabled = true;
+                Acquire(module, AcquisitionMode.Power);
+
+                module.M9420Receiver.ExternalTrigger.Enabled = false;
+                module.Arm();
+                Assert.False(module.WaitUntilArmed(100));
             }
         }
     }

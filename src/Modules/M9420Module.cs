@@ -274,11 +274,22 @@ namespace Keysight.M9420.Modules
 
         public void Align()
         {
+            if (Simulated)
+            {
+                return;
+            }
 
+            mConfigurePhysicsRequest.Align();
         }
         public void LoadXApp()
         {
-           
+            if (Simulated)
+            {
+                return;
+            }
+
+            mConfigurePhysicsRequest.StartXApp(mConfigurePhysicsRequest.ChassisNumber, mConfigurePhysicsRequest.SlotNumber,
+                                               Session.GetBooleanFlag("CloseButtonDisable", false), ref mHislipPort);
         }
 
         public void ReleaseResources()
@@ -307,6 +318,11 @@ namespace Keysight.M9420.Modules
         {
             Result = 0;
             message = "Self test passed";
+
+            if (Simulated)
+            {
+                return;
+            }
 
             // for external ref check, if the ExtRefMissingFlag is ture ,self test fail ,report the error
             string ExtRefMissing;
@@ -376,7 +392,11 @@ namespace Keysight.M9420.Modules
 
         public void Abort()
         {
-            
+            if (Simulated)
+            {
+                return;
+            }
+
             mConfigurePhysicsRequest.Abort();
         }
 
@@ -916,6 +936,11 @@ namespace Keysight.M9420.Modules
         public void ReadModuleTemperature(out double temperature)
         {
             temperature = -1.0;
+            if (Simulated)
+            {
+                return;
+            }
+
             mConfigurePhysicsRequest.ReadModuleTemperature(out temperature);
         }
 
@@ -954,11 +979,22 @@ namespace Keysight.M9420.Modules
 
         public void GetValue(string key, out string value)
         {
+            value = string.Empty;
+            if (Simulated)
+            {
+                return;
+            }
+
             mConfigurePhysicsRequest.GetValue(key, out value);
         }
 
         public void SetValue(string key, string value)
         {
+            if (Simulated)
+            {
+                return;
+            }
+
             mConfigurePhysicsRequest.SetValue(key, value);
         }
 
@@ -974,6 +1010,12 @@ namespace Keysight.M9420.Modules
 
         public bool QueryAlignmentStatus(out string alignmentStatus)
         {
+            alignmentStatus = "";
+            if (Simulated)
+            {
+                return false;
+            }
+
             return mConfigurePhysicsRequest.QueryAlignmentStatus(out alignmentStatus);
         }
 

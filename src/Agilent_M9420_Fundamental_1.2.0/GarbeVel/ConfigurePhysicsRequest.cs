@@ -74,6 +74,7 @@ namespace Keysight.M9420
         private System.Threading.AutoResetEvent m_AnalogDebugRequestResetEvent = new System.Threading.AutoResetEvent(false);
         private System.Threading.AutoResetEvent m_PhysicsStatusRequestResetEvent = new System.Threading.AutoResetEvent(false);
         private System.Threading.AutoResetEvent m_AlignmentsListRequestResetEvent = new System.Threading.AutoResetEvent(false);
+        private System.Threading.AutoResetEvent m_AlignmentRequestResetEvent = new System.Threading.AutoResetEvent(false);
         #endregion
 
         private readonly string[] mAlignmentName_Receiver = new string[] { "RfResponseFast" , "ConversionGain", "IfSlope", };
@@ -2435,6 +2436,16 @@ namespace Keysight.M9420
         }
 
 
+        public int ChassisNumber
+        {
+            get { return mChassisNumber; }
+        }
+
+        public int SlotNumber
+        {
+            get { return mSlotNumber; }
+        }
+
         public Agilent.Physics.PhysicsServer physicsServer
         {
             get { return this.m_server; }
@@ -3220,6 +3231,23 @@ namespace Keysight.M9420
             }
 
             return alignmentsRequired;
+        }
+
+        public void Align()
+        {
+            Agilent.SAPhysics.Alignment.CompleteEventHandler completeHandler = new Agilent.SAPhysics.Alignment.CompleteEventHandler(this.AlignmentRequestCompleted);
+            foreach (Agilent.SAPhysics.Alignment.AlignmentRequest alignmentRequest in m_AlignmentAllNowAlignments)
+            {
+                alignmentRequest.Complete += completeHandler;
+                alignmentRequest.Process();
+                this.m_AlignmentRequestResetEvent.WaitOne();
+                alignmentRequest.Complete -= completeHandler;
+            }
+        }
+
+        public void AlignmentRequestCompleted(object sender, object args)
+        {
+            m_AlignmentRequestResetEvent.Set();
         }
 
         #region Data transform

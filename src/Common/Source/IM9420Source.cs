@@ -95,7 +95,7 @@ namespace Keysight.M9420.Source
         /// <summary>
         /// Returns the minimum and maximum outputPorts settings.
         /// </summary>
-        void OutputPortLimits(Port[] outputPort);
+        void OutputPortLimits(out Port[] outputPort);
 
         /// <summary>
         /// Gets or sets the play mode.

@@ -133,7 +133,7 @@ namespace Keysight.M9420.Source
             minimum = mPowerLevelLimits.Minimum;
             maximum = mPowerLevelLimits.Maximum;
         }
-        public void OutputPortLimits(Port[] outputPort)
+        public void OutputPortLimits(out Port[] outputPort)
         {
             outputPort = mOutputPortLimits;
         }

@@ -38,7 +38,7 @@ namespace Keysight.M9420.Receiver
             mPowerLimits = PowerLimit;
             mInputPortLimits = InputPortLimit;
             mPeakToAverageLimits = M9420ParameterLimits.PEAK_TO_AVERAGE_LIMITS;
-            mAcquisitonTrigger = new Acquisition.AcquisitionTrigger();
+            mAcquisitonTrigger = new Acquisition.AcquisitionTrigger(session);
             mExternalTrigger = new Trigger.InputTrigger();
             mRFBurstTrigger = new Trigger.InputTrigger();
             mDriver = driver;

@@ -1,5 +1,9 @@
 using System;
+using System.Linq;
+using System.Numerics;
 using System.Runtime.InteropServices;
+using MathNet.Numerics;
+using MathNet.Numerics.IntegralTransforms;
 using Keysight.M9420.Util;
 
 namespace Keysight.M9420.Acquisition
@@ -76,7 +80,18 @@ namespace Keysight.M9420.Acquisition
         #region ISpectrumAcquisition Interface
         public ISpectrumAveraging Averaging { get; private set; }
         public int Bins { get; set; }
-        public int FftLength { get; private set; }
+        public int FftLength
+        {
+            get
+            {
+                int length = 1;
+                while (length < TimeRecordSamples)
+                {
+                    length *= 2;
+                }
+                return length;
+            }
+        }
         public FftWindowShapes FftWindowShape { get; set; }
 
         public double ResolutionBandwidth
@@ -102,10 +117,16 @@ namespace Keysight.M9420.Acquisition
             Maximum = mRBWLimits.Maximum;
         }
 
-        public double SampleRate { get; private set; }
+        public double SampleRate
+        {
+            get { return Span * OVERSAMPLE_RATIO; }
+        }
         public int Samples { get; private set; }
         public PowerUnits Units { get; set; }        
-        public int TimeRecordSamples { get; private set; }
+        public int TimeRecordSamples
+        {
+            get { return (int)Math.Ceiling(SampleRate / ResolutionBandwidth); }
+        }
 
         public double Span {
             get
@@ -137,9 +158,76 @@ namespace Keysight.M9420.Acquisition
 
         public void ComputePowerSpectrum(double[] iqTime, PowerUnits powerUnits, double[] spectrumOut, ref double fStart, ref double fDelta)
         {//void, need to use blocking call (FFI challenge)
+            double[] window;
+            Complex[] spectrum = WindowedSpectrum(iqTime, out window);
+            double noiseBandwidth = SampleRate * window.Sum(w => w * w) / Math.Pow(window.Sum(), 2);
+            for (int i = 0; i < spectrum.Length; i++)
+            {
+                double milliWatts = spectrum[i].MagnitudeSquared();
+                switch (powerUnits)
+                {
+                    case PowerUnits.VoltsSquared:
+                        spectrumOut[i] = milliWatts / 1000 * 50;
+                        break;
+                    case PowerUnits.dBm:
+                        spectrumOut[i] = 10 * Math.Log10(milliWatts);
+                        break;
+                    case PowerUnits.dBmPerHz:
+                        spectrumOut[i] = 10 * Math.Log10(milliWatts / noiseBandwidth);
+                        break;
+                }
+            }
+            fStart = -SampleRate / 2;
+            fDelta = SampleRate / FftLength;
         }
         public void ComputeComplexSpectrum(double[] iqTime, double[] spectrumOut)
         {//void, need to use blocking call (FFI challenge)
+            double[] window;
+            Complex[] spectrum = WindowedSpectrum(iqTime, out window);
+            for (int i = 0; i < spectrum.Length; i++)
+            {
+                spectrumOut[2 * i] = spectrum[i].Real;
+                spectrumOut[2 * i + 1] = spectrum[i].Imaginary;
+            }
+        }
+
+        /// <summary>
+        /// Windows the I/Q time record (in square-root milliwatts), zero-pads it to FftLength and transforms it,
+        /// scaled so that a tone's bin holds its amplitude; the bins run from -SampleRate/2 upwards.
+        /// </summary>
+        private Complex[] WindowedSpectrum(double[] iqTime, out double[] window)
+        {
+            Samples = Math.Min(iqTime.Length / 2, TimeRecordSamples);
+            switch (FftWindowShape)
+            {
+                case FftWindowShapes.Hanning:
+                    window = Window.Hann(Samples);
+                    break;
+                case FftWindowShapes.FlatTop:
+                case FftWindowShapes.HdrFlatTop:
+                    window = Window.FlatTop(Samples);
+                    break;
+                case FftWindowShapes.Gaussian:
+                    window = Window.Gauss(Samples, 0.4);
+                    break;
+                default:
+                    window = Window.Dirichlet(Samples);
+                    break;
+            }
+            double gain = window.Sum();
+            int length = FftLength;
+            var record = new Complex[length];
+            for (int i = 0; i < Samples; i++)
+            {
+                record[i] = new Complex(iqTime[2 * i], iqTime[2 * i + 1]) * (window[i] / gain);
+            }
+            Fourier.Forward(record, FourierOptions.NoScaling);
+            var spectrum = new Complex[length];
+            for (int i = 0; i < length; i++)
+            {
+                spectrum[i] = record[(i + length / 2) % length];
+            }
+            return spectrum;
         }
         #endregion ISpectrumAcquisition Interface
     }

@@ -26,7 +26,7 @@ namespace Keysight.M9420.Acquisition
             }
             set
             {
-                if(mCount < 0)
+                if(value < 0)
                 {
                     throw new ComErrorException(-2147205118,
                         "The spectrum averaging Count must be greater than 0.");
