@@ -41,7 +41,6 @@ namespace Agilent.SAPhysics.HWCapability
             {
                 { CRFSourceRFIO.CRFSourceRFIO_RfOut, Port(10.0) },
                 { CRFSourceRFIO.CRFSourceRFIO_TrxFullDuplex, Port(10.0) },
-                { CRFSourceRFIO.CRFSourceRFIO_TrxHalfDuplex, Port(10.0) },
                 { CRFSourceRFIO.CRFSourceRFIO_TrxHalfDuplexHighPower, Port(20.0) }
             };
             var difCapability = new Hashtable
