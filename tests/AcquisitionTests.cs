@@ -76,8 +76,10 @@ namespace Keysight.M9420.Tests
                 module.SpectrumAcquisition.ResolutionBandwidth = 1e4;
                 Acquire(module, AcquisitionMode.Spectrum);
                 Assert.Equal(101, module.SpectrumAcquisition.Bins);
-                double[] spectrum = new double[101];
+                double[] spectrum = new double[100];
                 double fStart = 0, fDelta = 0;
+                Assert.Throws<ComErrorException>(() => module.GetPowerSpectrum(0, ref spectrum, ref overload, ref fStart, ref fDelta));
+                spectrum = new double[101];
                 module.GetPowerSpectrum(0, ref spectrum, ref overload, ref fStart, ref fDelta);
                 Assert.Equal(50, Array.IndexOf(spectrum, spectrum.Max()));
                 Assert.Equal(-10, spectrum[50]);
@@ -96,7 +98,7 @@ namespace Keysight.M9420.Tests
         }
 
         [Fact]
-        public void SourceOutsideTheReceiverBandReadsTheFloor()
+        public void ReceiverBandAndRangeDecideTheReading()
         {
             using (IM9420 module = LoopedBack(2.5e9))
             {
@@ -105,6 +107,13 @@ namespace Keysight.M9420.Tests
                 Acquire(module, AcquisitionMode.Power);
                 module.GetPower(0, ref power, ref overload);
                 Assert.Equal(-120, power);
+
+                module.M9420Source.Frequency = 2e9;
+                module.M9420Receiver.Power = -30;
+                module.M9420Receiver.PeakToAverage = 0;
+                Acquire(module, AcquisitionMode.Power);
+                module.GetPower(0, ref power, ref overload);
+                Assert.True(overload);
             }
         }
 
