@@ -136,7 +136,7 @@ namespace Agilent.SAPhysics.PowerServo
             Stopwatch watch = Stopwatch.StartNew();
             double centre = p.VsaCenterFreq + p.VsaOffsetFreq;
             double toneOffset = p.VsgCenterFreq + p.VsgOffsetFreq - centre;
-            double maxLevel = p.FrontEndSetup.NominalPower + p.FrontEndSetup.PeakToAverage;
+            double maxLevel = p.FrontEndSetup.MaxLevel;
             double source = p.OutputPower;
             MeasurementActives actives = p.MeasurementActives;
 
@@ -472,8 +472,7 @@ namespace Agilent.SAPhysics.PowerServo
                     r.VsaPeerToPeerDataFormat = PeerToPeerDataFormatEnum.CF32;
                     r.VsaPeerToPeerNumBytes = p.VsaPeerToPeerNumSamples * 8L;
                     r.VsaPeerToPeerScalFactor = Math.Sqrt(Math.Pow(10, p.FrontEndSetup.NominalPower / 10));
-                    r.VsaPeerToPeerOverload = Level(p, p.VsaCenterFreq + p.VsaOffsetFreq, channel.IFBW, p.OutputPower)
-                        > p.FrontEndSetup.NominalPower + p.FrontEndSetup.PeakToAverage;
+                    r.VsaPeerToPeerOverload = Level(p, p.VsaCenterFreq + p.VsaOffsetFreq, channel.IFBW, p.OutputPower) > p.FrontEndSetup.MaxLevel;
                     break;
                 case ActionMethodEnum.VsgWrite:
                     r.VsgPeerToPeerJobId = ++mInstrument.LastJobId;

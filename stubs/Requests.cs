@@ -249,6 +249,12 @@ namespace Agilent.SAPhysics.PowerRanging
         internal double MixerLevelOffset;
         internal PowerRangingMode RangingMode;
 
+        /// <summary>Highest level (dBm) the front end takes without overload.</summary>
+        internal double MaxLevel
+        {
+            get { return NominalPower + PeakToAverage; }
+        }
+
         public void SetNominalPower(double power) { NominalPower = power; }
 
         public void SetPeakToAveragePowerRatio(double ratio) { PeakToAverage = ratio; }
