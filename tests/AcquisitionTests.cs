@@ -93,6 +93,17 @@ namespace Keysight.M9420.Tests
                 module.GetManitudeData(0, ref magnitude, ref overload);
                 Assert.Equal(512, magnitude.Length);
                 Assert.Throws<ComErrorException>(() => module.GetPower(0, ref power, ref overload));
+
+                module.M9420Source.Frequency = 2.001e9;
+                module.IQAcquisition.Units = IQUnits.Volts;
+                module.AcquisitionMode = AcquisitionMode.IQ;
+                module.Arm();
+                Assert.True(module.WaitForData(1000));
+                Assert.True(module.IsTriggered && module.HasData);
+                double[] fromFirst = null, fromSecond = null;
+                module.GetIQData(0, 0, 2, ref fromFirst, ref overload);
+                module.GetIQData(0, 1, 1, ref fromSecond, ref overload);
+                Assert.Equal(fromFirst.Skip(2), fromSecond);
                 module.Abort();
             }
         }

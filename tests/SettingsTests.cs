@@ -100,11 +100,14 @@ namespace Keysight.M9420.Tests
         }
 
         [Fact]
-        public void NegativeSpectrumAveragingCountIsRefused()
+        public void AcquisitionCountsOutsideTheirLimitsAreRefused()
         {
             using (IM9420 module = SessionTests.Simulated())
             {
                 Assert.Throws<ComErrorException>(() => module.SpectrumAcquisition.Averaging.Count = -1);
+                int minimum, maximum;
+                module.IQAcquisition.SampleLimits(out minimum, out maximum);
+                Assert.Throws<ComErrorException>(() => module.IQAcquisition.Samples = maximum + 1);
             }
         }
     }

@@ -500,6 +500,8 @@ namespace Keysight.M9420.Modules
 
             if (Result)
             {            
+                IsTriggered = true;
+                HasData = true;
                 mConfigurePhysicsRequest.UpdateAcquitionInformation();
             }
  

@@ -2008,14 +2008,18 @@ namespace Keysight.M9420
                 throw new ComErrorException(-2147205118, "StartSample + Samples must <= Actual Samples");
 
             int samples = 0;
+            int start = StartSample;
             if (this.mTRX.IQAcquisition.Units == IQUnits.SquareRootMilliWatts)
                 samples = Samples;
             else
+            {
                 samples = Samples * 2;
+                start = StartSample * 2;
+            }
 
             if (Data == null || Data.Length < samples)
                 Array.Resize<double>(ref Data, samples);
-            Array.ConstrainedCopy(m_PowerServoResults.IQData, StartSample, Data, 0, samples);
+            Array.ConstrainedCopy(m_PowerServoResults.IQData, start, Data, 0, samples);
             Overload = m_PowerServoResults.IQOverload;
         }
         /// <summary>

@@ -94,7 +94,7 @@ namespace Keysight.M9420.Acquisition
             }
             set
             {
-                if (!mSampleLimits.IsValid(value) && value < 1)
+                if (!mSampleLimits.IsValid(value) || value < 1)
                 {
                     string msg = string.Format("The number of Samples {0} is outside of the licensed sample limits of [{1},{2}]",
                                                 value, mSampleLimits.Minimum, mSampleLimits.Maximum);
