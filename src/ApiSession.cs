@@ -53,7 +53,7 @@ namespace Keysight.M9420
 				case StatusEventEnum.ErrorInQueue: return 0xF000L;
 				default:
 					throw new ComErrorException(
-						-2147205112,
+						(int)M9420ErrorEnums.InternalApplicationError,
 						string.Format("Unhandled StatusEventEnum value: {0}",
 							Description.GetAttribute(value)));
 			}

@@ -240,7 +240,7 @@ namespace Keysight.M9420
                     this.PowerServoRequest.ACPRAcquisitionInfo.AcquisitionMode = Agilent.SAPhysics.PowerServo.AcquisitionMode.POWERACQ;
                     break;
                 default:
-                    throw new ComErrorException(-2147205118,
+                    throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                         "Unsupported Measurement Acquisition Mode: " + Description.GetAttribute(mTRX.Acpr.AcquisitionMode));
             }
             int channelsCount = this.mTRX.Acpr.OffsetFrequency.GetLength(0);
@@ -314,7 +314,7 @@ namespace Keysight.M9420
                             averagesType = Agilent.SAPhysics.PowerServo.SpectrumAveragesType.Average_TimedRms;
                             break;
                         default:
-                            throw new ComErrorException(-2147205118,
+                            throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                                 "Unsupported AveragingType.");
                     }
                     this.PowerServoRequest.HarmonicAcquisitionInfo.SpectrumAvgType = averagesType;
@@ -324,7 +324,7 @@ namespace Keysight.M9420
                     this.PowerServoRequest.HarmonicAcquisitionInfo.FFTWindowShape = FftWindowShapeTransform(this.mTRX.SpectrumAcquisition.FftWindowShape);
                     break;
                 default:
-                    throw new ComErrorException(-2147205118,
+                    throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                         "Unsupported Measurement Acquisition Mode: " + Description.GetAttribute(mTRX.Harmonics.AcquisitionMode));
             }
         }
@@ -366,7 +366,7 @@ namespace Keysight.M9420
                     this.PowerServoRequest.PowerServoAcquisitionInfo.Channels[0].FilterType = ChannelFilterShapeTransform(this.mTRX.PowerAcquisition.ChannelFilter.Shape);
                     break;
                 default:
-                    throw new ComErrorException(-2147205118,
+                    throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                         "Unsupported Measurement Acquisition Mode: " + Description.GetAttribute(this.mTRX.PowerServo.AcquisitionMode));
             }
             this.m_UpdateSourcePowerLevel = true;
@@ -418,7 +418,7 @@ namespace Keysight.M9420
 
                         // same source can't use as internal and external trigger source.
                         default:
-                            throw new ComErrorException(-2147205118, "Unsupported ExternalTrigger source: "
+                            throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError, "Unsupported ExternalTrigger source: "
                                 + Description.GetAttribute(this.mTRX.M9420Receiver.ExternalTrigger.Source));
                     }
                     break;
@@ -426,7 +426,7 @@ namespace Keysight.M9420
                     physicsTriggerSourceReceiver = Agilent.Physics.TriggerSource.TriggerSourceModeRfBurst;
                     break;
                 default:
-                    throw new ComErrorException(-2147205118, "Unsupported AcquisitionTrigger Mode");
+                    throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError, "Unsupported AcquisitionTrigger Mode");
             }
 
 
@@ -446,7 +446,7 @@ namespace Keysight.M9420
                     triggerTimeoutMode = Agilent.SAPhysics.PowerServo.TriggerTimeoutMode.TimeoutModeAutoTriggerOnTimeout;
                     break;
                 default:
-                    throw new ComErrorException(-2147205118,
+                    throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                         "Unsupported AcquisitionTriggerTimeoutModes");
             }
 
@@ -466,7 +466,7 @@ namespace Keysight.M9420
                     physicsTriggerMode = Agilent.SAPhysics.PowerServo.TriggerMode.Pulse;
                     break;
                 default:
-                    throw new ComErrorException(-2147205118,
+                    throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                         "Unsupported ExternalTrigger Mode");
 
             }
@@ -483,7 +483,7 @@ namespace Keysight.M9420
                     physicsRfBurstTriggerSlope = Agilent.Physics.TriggerSlope.NegativeSlope;
                     break;
                 default:
-                    throw new ComErrorException(-2147205118,
+                    throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                         "Unsupported ExternalTrigger Slope");
             }
             this.PowerServoRequest.TriggerSlope = physicsRfBurstTriggerSlope;
@@ -500,7 +500,7 @@ namespace Keysight.M9420
                     physicsRfBurstTriggerTermination = Agilent.SAPhysics.PowerServo.TriggerTermination.FiftyOhm;
                     break;
                 default:
-                    throw new ComErrorException(-2147205118,
+                    throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                         "Unsupported ExternalTrigger Termination");
 
             }
@@ -522,7 +522,7 @@ namespace Keysight.M9420
                         physicsRfBurstTriggerSlope = Agilent.Physics.TriggerSlope.NegativeSlope;
                         break;
                     default:
-                        throw new ComErrorException(-2147205118,
+                        throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                             "Unsupported RFBurst Trigger Slope");
                 }
                 this.PowerServoRequest.TriggerSlope = physicsRfBurstTriggerSlope;
@@ -540,7 +540,7 @@ namespace Keysight.M9420
                 case TriggerRouterDestinationEnum.PXITrigger0:
                     if (mTRX.M9420Receiver.ExternalTrigger.Source != TriggersEnum.FrontPanelTrigger)
                     {
-                        throw new ComErrorException(-2147205118,
+                        throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                             "M9420Receiver.ExternalTrigger.TriggerRouterDestination cannot PXI 0 ~ 7, when ExternalTrigger.Source is not FrontPanelTrigger");
                     }
                     physicsTriggerOutRouteDestination = Agilent.SAPhysics.PowerServo.TriggerRouteDestination.Pxi0;
@@ -548,7 +548,7 @@ namespace Keysight.M9420
                 case TriggerRouterDestinationEnum.PXITrigger1:
                     if (mTRX.M9420Receiver.ExternalTrigger.Source != TriggersEnum.FrontPanelTrigger)
                     {
-                        throw new ComErrorException(-2147205118,
+                        throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                             "M9420Receiver.ExternalTrigger.TriggerRouterDestination cannot PXI 0 ~ 7, when ExternalTrigger.Source is not FrontPanelTrigger");
                     }
                     physicsTriggerOutRouteDestination = Agilent.SAPhysics.PowerServo.TriggerRouteDestination.Pxi1;
@@ -556,7 +556,7 @@ namespace Keysight.M9420
                 case TriggerRouterDestinationEnum.PXITrigger2:
                     if (mTRX.M9420Receiver.ExternalTrigger.Source != TriggersEnum.FrontPanelTrigger)
                     {
-                        throw new ComErrorException(-2147205118,
+                        throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                             "M9420Receiver.ExternalTrigger.TriggerRouterDestination cannot PXI 0 ~ 7, when ExternalTrigger.Source is not FrontPanelTrigger");
                     }
                     physicsTriggerOutRouteDestination = Agilent.SAPhysics.PowerServo.TriggerRouteDestination.Pxi2;
@@ -564,7 +564,7 @@ namespace Keysight.M9420
                 case TriggerRouterDestinationEnum.PXITrigger3:
                     if (mTRX.M9420Receiver.ExternalTrigger.Source != TriggersEnum.FrontPanelTrigger)
                     {
-                        throw new ComErrorException(-2147205118,
+                        throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                             "M9420Receiver.ExternalTrigger.TriggerRouterDestination cannot PXI 0 ~ 7, when ExternalTrigger.Source is not FrontPanelTrigger");
                     }
                     physicsTriggerOutRouteDestination = Agilent.SAPhysics.PowerServo.TriggerRouteDestination.Pxi3;
@@ -572,7 +572,7 @@ namespace Keysight.M9420
                 case TriggerRouterDestinationEnum.PXITrigger4:
                     if (mTRX.M9420Receiver.ExternalTrigger.Source != TriggersEnum.FrontPanelTrigger)
                     {
-                        throw new ComErrorException(-2147205118,
+                        throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                             "M9420Receiver.ExternalTrigger.TriggerRouterDestination cannot PXI 0 ~ 7, when ExternalTrigger.Source is not FrontPanelTrigger");
                     }
                     physicsTriggerOutRouteDestination = Agilent.SAPhysics.PowerServo.TriggerRouteDestination.Pxi4;
@@ -580,7 +580,7 @@ namespace Keysight.M9420
                 case TriggerRouterDestinationEnum.PXITrigger5:
                     if (mTRX.M9420Receiver.ExternalTrigger.Source != TriggersEnum.FrontPanelTrigger)
                     {
-                        throw new ComErrorException(-2147205118,
+                        throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                             "M9420Receiver.ExternalTrigger.TriggerRouterDestination cannot PXI 0 ~ 7, when ExternalTrigger.Source is not FrontPanelTrigger");
                     }
                     physicsTriggerOutRouteDestination = Agilent.SAPhysics.PowerServo.TriggerRouteDestination.Pxi5;
@@ -588,7 +588,7 @@ namespace Keysight.M9420
                 case TriggerRouterDestinationEnum.PXITrigger6:
                     if (mTRX.M9420Receiver.ExternalTrigger.Source != TriggersEnum.FrontPanelTrigger)
                     {
-                        throw new ComErrorException(-2147205118,
+                        throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                             "M9420Receiver.ExternalTrigger.TriggerRouterDestination cannot PXI 0 ~ 7, when ExternalTrigger.Source is not FrontPanelTrigger");
                     }
                     physicsTriggerOutRouteDestination = Agilent.SAPhysics.PowerServo.TriggerRouteDestination.Pxi6;
@@ -596,13 +596,13 @@ namespace Keysight.M9420
                 case TriggerRouterDestinationEnum.PXITrigger7:
                     if (mTRX.M9420Receiver.ExternalTrigger.Source != TriggersEnum.FrontPanelTrigger)
                     {
-                        throw new ComErrorException(-2147205118,
+                        throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                             "M9420Receiver.ExternalTrigger.TriggerRouterDestination cannot PXI 0 ~ 7, when ExternalTrigger.Source is not FrontPanelTrigger");
                     }
                     physicsTriggerOutRouteDestination = Agilent.SAPhysics.PowerServo.TriggerRouteDestination.Pxi7;
                     break;
                 default:
-                    throw new ComErrorException(-2147205118,
+                    throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                         string.Format("M9420Receiver.ExternalTrigger.TriggerRouterDestination cannot be {0}", mTRX.M9420Receiver.TriggerRouterDestination));
 
             }
@@ -662,7 +662,7 @@ namespace Keysight.M9420
                     physicsTriggerMode = Agilent.SAPhysics.PowerServo.TriggerMode.Pulse;
                     break;
                 default:
-                    throw new ComErrorException(-2147205118,
+                    throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                         "Unsupported ExternalTrigger Mode");
             }
             this.PowerServoRequest.VsgTriggerInputMode = physicsTriggerMode;
@@ -677,7 +677,7 @@ namespace Keysight.M9420
                     physicsTriggerSlope = Agilent.Physics.TriggerSlope.NegativeSlope;
                     break;
                 default:
-                    throw new ComErrorException(-2147205118,
+                    throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                         "Unsupported ExternalTrigger Slope");
             }
             this.PowerServoRequest.VsgTriggerSlope = physicsTriggerSlope;
@@ -717,7 +717,7 @@ namespace Keysight.M9420
                     break;
 
                 default:
-                    throw new ComErrorException(-2147205118,
+                    throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                         "Unsupported ExternalTrigger source: "
                         + Description.GetAttribute(this.mTRX.M9420Receiver.ExternalTrigger.Source));
             }
@@ -735,7 +735,7 @@ namespace Keysight.M9420
                     physicsTriggerTermination = Agilent.SAPhysics.PowerServo.TriggerTermination.FiftyOhm;
                     break;
                 default:
-                    throw new ComErrorException(-2147205118,
+                    throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                         "Unsupported ExternalTrigger Termination");
 
             }
@@ -764,7 +764,7 @@ namespace Keysight.M9420
 
             if (mTRX.M9420Source.ExternalTrigger.Enabled && mTRX.M9420Source.ExternalTrigger.TriggerDelay != 0.0 && mTRX.M9420Source.ExternalTrigger.Mode == TriggerMode.Level)
             {
-                throw new ComErrorException(-2147205118,
+                throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                     "M9420Source.ExternalTrigger.TriggerDelay cannot be non zero when M9420Source.ExternalTrigger.Mode = TriggerMode.Level");
             }
 
@@ -780,7 +780,7 @@ namespace Keysight.M9420
                 case TriggerRouterDestinationEnum.FrontPanelTrigger2:
                     if (mTRX.M9420Source.ExternalTrigger.Source == TriggersEnum.FrontPanelTrigger || mTRX.M9420Source.ExternalTrigger.Source == TriggersEnum.InternalTrigger)
                     {
-                        throw new ComErrorException(-2147205118,
+                        throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                             "M9420Source.ExternalTrigger.TriggerRouterDestination cannot FrontPanelTrigger2, when ExternalTrigger.Source is not PXI 0 ~ 7");
                     }
                     physicsTriggerOutRouteDestination = Agilent.SAPhysics.PowerServo.TriggerRouteDestination.FP;
@@ -788,7 +788,7 @@ namespace Keysight.M9420
                 case TriggerRouterDestinationEnum.PXITrigger0:
                     if (mTRX.M9420Source.ExternalTrigger.Source != TriggersEnum.FrontPanelTrigger)
                     {
-                        throw new ComErrorException(-2147205118,
+                        throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                             "M9420Source.ExternalTrigger.TriggerRouterDestination cannot PXI 0 ~ 7, when ExternalTrigger.Source is not FrontPanelTrigger");
                     }
                     physicsTriggerOutRouteDestination = Agilent.SAPhysics.PowerServo.TriggerRouteDestination.Pxi0;
@@ -796,7 +796,7 @@ namespace Keysight.M9420
                 case TriggerRouterDestinationEnum.PXITrigger1:
                     if (mTRX.M9420Source.ExternalTrigger.Source != TriggersEnum.FrontPanelTrigger)
                     {
-                        throw new ComErrorException(-2147205118,
+                        throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                             "M9420Source.ExternalTrigger.TriggerRouterDestination cannot PXI 0 ~ 7, when ExternalTrigger.Source is not FrontPanelTrigger");
                     }
                     physicsTriggerOutRouteDestination = Agilent.SAPhysics.PowerServo.TriggerRouteDestination.Pxi1;
@@ -804,7 +804,7 @@ namespace Keysight.M9420
                 case TriggerRouterDestinationEnum.PXITrigger2:
                     if (mTRX.M9420Source.ExternalTrigger.Source != TriggersEnum.FrontPanelTrigger)
                     {
-                        throw new ComErrorException(-2147205118,
+                        throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                             "M9420Source.ExternalTrigger.TriggerRouterDestination cannot PXI 0 ~ 7, when ExternalTrigger.Source is not FrontPanelTrigger");
                     }
                     physicsTriggerOutRouteDestination = Agilent.SAPhysics.PowerServo.TriggerRouteDestination.Pxi2;
@@ -812,7 +812,7 @@ namespace Keysight.M9420
                 case TriggerRouterDestinationEnum.PXITrigger3:
                     if (mTRX.M9420Source.ExternalTrigger.Source != TriggersEnum.FrontPanelTrigger)
                     {
-                        throw new ComErrorException(-2147205118,
+                        throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                             "M9420Source.ExternalTrigger.TriggerRouterDestination cannot PXI 0 ~ 7, when ExternalTrigger.Source is not FrontPanelTrigger");
                     }
                     physicsTriggerOutRouteDestination = Agilent.SAPhysics.PowerServo.TriggerRouteDestination.Pxi3;
@@ -820,7 +820,7 @@ namespace Keysight.M9420
                 case TriggerRouterDestinationEnum.PXITrigger4:
                     if (mTRX.M9420Source.ExternalTrigger.Source != TriggersEnum.FrontPanelTrigger)
                     {
-                        throw new ComErrorException(-2147205118,
+                        throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                             "M9420Source.ExternalTrigger.TriggerRouterDestination cannot PXI 0 ~ 7, when ExternalTrigger.Source is not FrontPanelTrigger");
                     }
                     physicsTriggerOutRouteDestination = Agilent.SAPhysics.PowerServo.TriggerRouteDestination.Pxi4;
@@ -828,7 +828,7 @@ namespace Keysight.M9420
                 case TriggerRouterDestinationEnum.PXITrigger5:
                     if (mTRX.M9420Source.ExternalTrigger.Source != TriggersEnum.FrontPanelTrigger)
                     {
-                        throw new ComErrorException(-2147205118,
+                        throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                             "M9420Source.ExternalTrigger.TriggerRouterDestination cannot PXI 0 ~ 7, when ExternalTrigger.Source is not FrontPanelTrigger");
                     }
                     physicsTriggerOutRouteDestination = Agilent.SAPhysics.PowerServo.TriggerRouteDestination.Pxi5;
@@ -836,7 +836,7 @@ namespace Keysight.M9420
                 case TriggerRouterDestinationEnum.PXITrigger6:
                     if (mTRX.M9420Source.ExternalTrigger.Source != TriggersEnum.FrontPanelTrigger)
                     {
-                        throw new ComErrorException(-2147205118,
+                        throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                             "M9420Source.ExternalTrigger.TriggerRouterDestination cannot PXI 0 ~ 7, when ExternalTrigger.Source is not FrontPanelTrigger");
                     }
                     physicsTriggerOutRouteDestination = Agilent.SAPhysics.PowerServo.TriggerRouteDestination.Pxi6;
@@ -844,13 +844,13 @@ namespace Keysight.M9420
                 case TriggerRouterDestinationEnum.PXITrigger7:
                     if (mTRX.M9420Source.ExternalTrigger.Source != TriggersEnum.FrontPanelTrigger)
                     {
-                        throw new ComErrorException(-2147205118,
+                        throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                             "M9420Source.ExternalTrigger.TriggerRouterDestination cannot PXI 0 ~ 7, when ExternalTrigger.Source is not FrontPanelTrigger");
                     }
                     physicsTriggerOutRouteDestination = Agilent.SAPhysics.PowerServo.TriggerRouteDestination.Pxi7;
                     break;
                 default:
-                    throw new ComErrorException(-2147205118,
+                    throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                         string.Format("M9420Source.ExternalTrigger.TriggerRouterDestination cannot be {0}", mTRX.M9420Source.TriggerRouterDestination));
             }
             this.PowerServoRequest.VsgTriggerRouteOutDestination = physicsTriggerOutRouteDestination;
@@ -879,7 +879,7 @@ namespace Keysight.M9420
                     break;
 
                 default:
-                    throw new ComErrorException(-2147205118,
+                    throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                         "Unsupported SynchronizationOutputTrigger DataMarker");
 
             }
@@ -920,7 +920,7 @@ namespace Keysight.M9420
                     break;
 
                 default:
-                    throw new ComErrorException(-2147205118,
+                    throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                        "Unsupported SynchronizationOutputTrigger Destination");
             }
             this.PowerServoRequest.TriggerOutputs[0].TriggerOutRoute = physicsTriggerOutRouteDestination;
@@ -938,7 +938,7 @@ namespace Keysight.M9420
                     physicsTriggerMode = Agilent.SAPhysics.PowerServo.TriggerMode.Pulse;
                     break;
                 default:
-                    throw new ComErrorException(-2147205118,
+                    throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                         "Unsupported SynchronizationOutputTrigger Mode");
             }
             this.PowerServoRequest.TriggerOutputs[0].TriggerOutMode = physicsTriggerMode;
@@ -954,7 +954,7 @@ namespace Keysight.M9420
                     physicsTriggerPolarity = Agilent.Physics.TriggerOutPolarity.TriggerOutPolarity_Negative;
                     break;
                 default:
-                    throw new ComErrorException(-2147205118,
+                    throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                         "Unsupported SynchronizationOutputTrigger Polarity");
             }
             this.PowerServoRequest.TriggerOutputs[0].TriggerOutPolarity = physicsTriggerPolarity;
@@ -978,7 +978,7 @@ namespace Keysight.M9420
                     physicsSigGenSyncTriggerOutputType = Agilent.SAPhysics.PowerServo.SigGenSyncTriggerOut.SigGenTriggerOut_DataMarker;
                     break;
                 default:
-                    throw new ComErrorException(-2147205118,
+                    throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                         "Unsupported SynchronizationOutputTrigger Type");
             }
             this.PowerServoRequest.TriggerOutputs[0].TriggerOutSync = physicsSigGenSyncTriggerOutputType;
@@ -1003,7 +1003,7 @@ namespace Keysight.M9420
                     break;
 
                 default:
-                    throw new ComErrorException(-2147205118,
+                    throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                         "Unsupported SynchronizationOutputTrigger DataMarker");
 
             }
@@ -1045,7 +1045,7 @@ namespace Keysight.M9420
                     break;
 
                 default:
-                    throw new ComErrorException(-2147205118,
+                    throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                        "Unsupported SynchronizationOutputTrigger Destination");
             }
             this.PowerServoRequest.TriggerOutputs[1].TriggerOutRoute = physicsTriggerOutRouteDestination;
@@ -1063,7 +1063,7 @@ namespace Keysight.M9420
                     physicsTriggerMode = Agilent.SAPhysics.PowerServo.TriggerMode.Pulse;
                     break;
                 default:
-                    throw new ComErrorException(-2147205118,
+                    throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                         "Unsupported SynchronizationOutputTrigger Mode");
             }
             this.PowerServoRequest.TriggerOutputs[1].TriggerOutMode = physicsTriggerMode;
@@ -1079,7 +1079,7 @@ namespace Keysight.M9420
                     physicsTriggerPolarity = Agilent.Physics.TriggerOutPolarity.TriggerOutPolarity_Negative;
                     break;
                 default:
-                    throw new ComErrorException(-2147205118,
+                    throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                         "Unsupported SynchronizationOutputTrigger Polarity");
             }
             this.PowerServoRequest.TriggerOutputs[1].TriggerOutPolarity = physicsTriggerPolarity;
@@ -1103,7 +1103,7 @@ namespace Keysight.M9420
                     physicsSigGenSyncTriggerOutputType = Agilent.SAPhysics.PowerServo.SigGenSyncTriggerOut.SigGenTriggerOut_DataMarker;
                     break;
                 default:
-                    throw new ComErrorException(-2147205118,
+                    throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                         "Unsupported SynchronizationOutputTrigger Type");
             }
             this.PowerServoRequest.TriggerOutputs[1].TriggerOutSync = physicsSigGenSyncTriggerOutputType;
@@ -1128,7 +1128,7 @@ namespace Keysight.M9420
                     break;
 
                 default:
-                    throw new ComErrorException(-2147205118,
+                    throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                         "Unsupported SynchronizationOutputTrigger3 DataMarker");
 
             }
@@ -1170,7 +1170,7 @@ namespace Keysight.M9420
                     break;
 
                 default:
-                    throw new ComErrorException(-2147205118,
+                    throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                        "Unsupported SynchronizationOutputTrigger3 Destination");
             }
             this.PowerServoRequest.TriggerOutputs[2].TriggerOutRoute = physicsTriggerOutRouteDestination;
@@ -1188,7 +1188,7 @@ namespace Keysight.M9420
                     physicsTriggerMode = Agilent.SAPhysics.PowerServo.TriggerMode.Pulse;
                     break;
                 default:
-                    throw new ComErrorException(-2147205118,
+                    throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                         "Unsupported SynchronizationOutputTrigger3 Mode");
             }
             this.PowerServoRequest.TriggerOutputs[2].TriggerOutMode = physicsTriggerMode;
@@ -1204,7 +1204,7 @@ namespace Keysight.M9420
                     physicsTriggerPolarity = Agilent.Physics.TriggerOutPolarity.TriggerOutPolarity_Negative;
                     break;
                 default:
-                    throw new ComErrorException(-2147205118,
+                    throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                         "Unsupported SynchronizationOutputTrigger3 Polarity");
             }
             this.PowerServoRequest.TriggerOutputs[2].TriggerOutPolarity = physicsTriggerPolarity;
@@ -1228,7 +1228,7 @@ namespace Keysight.M9420
                     physicsSigGenSyncTriggerOutputType = Agilent.SAPhysics.PowerServo.SigGenSyncTriggerOut.SigGenTriggerOut_DataMarker;
                     break;
                 default:
-                    throw new ComErrorException(-2147205118,
+                    throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                         "Unsupported SynchronizationOutputTrigger3 Type");
             }
             this.PowerServoRequest.TriggerOutputs[2].TriggerOutSync = physicsSigGenSyncTriggerOutputType;
@@ -1253,7 +1253,7 @@ namespace Keysight.M9420
                     iqUnits = Agilent.SAPhysics.PowerServo.IQUnitsEnum.VOLTS;
                     break;
                 default:
-                    throw new ComErrorException(-2147205118,
+                    throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                         "Unsupported IQUnits Type");
             }
             this.PowerServoRequest.IQAcquisitionInfo.IqUnits = iqUnits;
@@ -1313,7 +1313,7 @@ namespace Keysight.M9420
                     averagesType = Agilent.SAPhysics.PowerServo.SpectrumAveragesType.Average_TimedRms;
                     break;
                 default:
-                    throw new ComErrorException(-2147205118,
+                    throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                         "Unsupported AveragingType.");
             }
             this.PowerServoRequest.PowerSpectrumAcquisitionInfo.SpectrumAvgType = averagesType;
@@ -1429,7 +1429,7 @@ namespace Keysight.M9420
                     this.PowerServoRequest.SignalInput = Agilent.Physics.SignalInput.SignalInput_rfinout_hd;
                     break;
                 default:
-                    throw new ComErrorException(-2147205118,
+                    throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                         string.Format("Unmapped input port {0}", Description.GetAttribute(mTRX.M9420Receiver.InputPort)));
             }
 
@@ -1442,7 +1442,7 @@ namespace Keysight.M9420
                     this.PowerServoRequest.VsaWorkOptimization = Agilent.SAPhysics.PowerServo.WorkOptimization.Wait;
                     break;
                 default:
-                    throw new ComErrorException(-2147205118,
+                    throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                         string.Format("Undefined OptimzeMode {0}", Description.GetAttribute(mTRX.M9420Receiver.OptimizeMode)));
             }
             this.PowerServoRequest.RestartSourcePlayOnArm = mTRX.M9420Receiver.RestartSourcePlayOnArm;
@@ -1461,7 +1461,7 @@ namespace Keysight.M9420
                     this.PowerServoRequest.IFFilterType = Agilent.SAPhysics.PowerServo.IFFilterType.FILT_160MHZ;
                     break;
                 default:
-                    throw new ComErrorException(-2147205118,
+                    throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                         string.Format("Undefined IFFilterBandwidth {0}", Description.GetAttribute(mTRX.M9420Receiver.IFFilterBandwidth)));
             }
 
@@ -1512,7 +1512,7 @@ namespace Keysight.M9420
                     this.PowerServoRequest.SignalOutput = Agilent.Physics.CRFSourceRFIO.CRFSourceRFIO_TrxHalfDuplex;
                     break;
                 default:
-                    throw new ComErrorException(-2147205118,
+                    throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                         string.Format("Unmapped output port {0}", Description.GetAttribute(mTRX.M9420Source.OutputPort)));
             }
 
@@ -1531,7 +1531,7 @@ namespace Keysight.M9420
                     physicsArbPlayMode = Agilent.SAPhysics.PowerServo.ArbPlayType.Sequence;
                     break;
                 default:
-                    throw new ComErrorException(-2147205118,
+                    throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                         string.Format("Unkown ArbPlayMode {0}", Description.GetAttribute(mTRX.M9420Source.PlayMode)));
             }
             this.PowerServoRequest.ArbPlayType = physicsArbPlayMode;
@@ -1559,7 +1559,7 @@ namespace Keysight.M9420
                         this.PowerServoRequest.NextTriggerAction = Agilent.Physics.CRFSNextTriggerAction.CRFSNextTriggerAction_Append;
                     break;
                 default:
-                    throw new ComErrorException(-2147205118,
+                    throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                         string.Format("Unkown Source PlaybackMode {0}", Description.GetAttribute(this.mTRX.M9420Source.PlaybackMode)));
             }
 
@@ -1572,7 +1572,7 @@ namespace Keysight.M9420
                     this.PowerServoRequest.VsgWorkOptimization = Agilent.SAPhysics.PowerServo.WorkOptimization.Wait;
                     break;
                 default:
-                    throw new ComErrorException(-2147205118,
+                    throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                         string.Format("Undefined OptimzeMode {0}", Description.GetAttribute(mTRX.M9420Source.OptimizeMode)));
             }
             this.ConfigureSourceTrigger();
@@ -1623,7 +1623,7 @@ namespace Keysight.M9420
                         ConfigureMeasurePowerServo();
                         break;
                     default:
-                        throw new ComErrorException(-2147205118,
+                        throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                             string.Format("Unsupported Measurement type {0}", Description.GetAttribute(measurement)));
                 }
             }
@@ -1650,7 +1650,7 @@ namespace Keysight.M9420
                     this.ConfigureFFTAcquisition();
                     break;
                 default:
-                    throw new ComErrorException(-2147205118,
+                    throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                         string.Format("Unsupported Acqusition Mode {0}", Description.GetAttribute(this.mTRX.AcquisitionMode)));
 
             }
@@ -1753,7 +1753,7 @@ namespace Keysight.M9420
             }
             catch (Exception ex)
             {
-                throw new ComErrorException(-2147205118, "Bad timeout value", ex);
+                throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError, "Bad timeout value", ex);
             }
 
         }
@@ -1774,7 +1774,7 @@ namespace Keysight.M9420
             }
             catch (Exception ex)
             {
-                throw new ComErrorException(-2147205118, "Bad timeout value", ex);
+                throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError, "Bad timeout value", ex);
             }
 
         }
@@ -1789,7 +1789,7 @@ namespace Keysight.M9420
                     this.mTRX.FFTAcquisition.Samples = this.m_PowerServoResults.ActualFftSize;
                     break;
                 default:
-                    throw new ComErrorException(-2147205118,
+                    throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                         string.Format("Unsupported Acqusition Mode {0}", Description.GetAttribute(this.mTRX.AcquisitionMode)));
 
                 case AcquisitionMode.IQ:
@@ -2001,11 +2001,11 @@ namespace Keysight.M9420
             int actualSamples = this.m_PowerServoResults.IQAcqPoints;
 
             if (actualSamples <= 0)
-                throw new ComErrorException(-2147205020, string.Format("IQ Acqusition: Acutal Samples equal {0}"
+                throw new ComErrorException((int)M9420ErrorEnums.PhysicsError, string.Format("IQ Acqusition: Acutal Samples equal {0}"
                     , actualSamples));
 
             if (actualSamples < StartSample + Samples)
-                throw new ComErrorException(-2147205118, "StartSample + Samples must <= Actual Samples");
+                throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError, "StartSample + Samples must <= Actual Samples");
 
             int samples = 0;
             int start = StartSample;
@@ -2102,7 +2102,7 @@ namespace Keysight.M9420
             }
             catch (Exception ex)
             {
-                throw new ComErrorException(-2147205020,
+                throw new ComErrorException((int)M9420ErrorEnums.PhysicsError,
                     string.Format("ReadModuleTemperature Error: " + ex.Message));
             }
         }
@@ -2134,28 +2134,28 @@ namespace Keysight.M9420
                         //Replace the error descriptin with the sever information.
                         case "QueueServer.ExecuteAlgorithm - Measurement did not finish (Done0)":
                         case "PowerServoAlgorithm.RunPATestSequence - Measurement did not finish (Done0)":
-                            mSession.ErrorQueue.NewError(-2147203107,
+                            mSession.ErrorQueue.NewError((int)M9420ErrorEnums.AcquisitionTimeout,
                                 "Measurement did not finish (Done0)");
                             continue;
                         case "PowerServoAlgorithm.RunPATestSequence - Time out on waiting for trigger!":
-                            mSession.ErrorQueue.NewError(-2147203107,
+                            mSession.ErrorQueue.NewError((int)M9420ErrorEnums.AcquisitionTimeout,
                                 "Time out on waiting for trigger!");
                             continue;
 
                         case "PowerServoAlgorithm.ArbOperation - Can not load short version of Signal Studio Waveform":
                         case "PowerServoAlgorithm.ArbOperation - Upsupported Waveform Type!":
-                            this.mSession.ErrorQueue.NewErrorAndThrow(-2147205020, s);
+                            this.mSession.ErrorQueue.NewErrorAndThrow((int)M9420ErrorEnums.PhysicsError, s);
                             continue;
                         default:
                             if (exceptionEnable)
                             {
-                                this.mSession.ErrorQueue.NewErrorAndThrow(-2147205020, s);
+                                this.mSession.ErrorQueue.NewErrorAndThrow((int)M9420ErrorEnums.PhysicsError, s);
                                 continue;
                             }
                             break;
 
                     }
-                    this.mSession.ErrorQueue.NewError(-2147205020, s);
+                    this.mSession.ErrorQueue.NewError((int)M9420ErrorEnums.PhysicsError, s);
                 }
             }
 
@@ -2178,7 +2178,7 @@ namespace Keysight.M9420
                 index, VI_ATTR_PXI_CHASSIS, out chassis);
             if (status < 0)
             {
-                throw new ComErrorException(-2147205119,
+                throw new ComErrorException((int)M9420ErrorEnums.HardwareInitializationError,
                     string.Format("viGetAttribute fail to get VI_ATTR_PXI_CHASSIS, error code : {0}", status));
             }
 
@@ -2186,7 +2186,7 @@ namespace Keysight.M9420
                 index, VI_ATTR_PXI_SLOT, out slot);
             if (status < 0)
             {
-                throw new ComErrorException(-2147205119,
+                throw new ComErrorException((int)M9420ErrorEnums.HardwareInitializationError,
                     string.Format("viGetAttribute fail to get VI_ATTR_PXI_CHASSIS, error code : {0}", status));
             }
 
@@ -2302,7 +2302,7 @@ namespace Keysight.M9420
             }
             catch (Exception ex)
             {
-                throw new ComErrorException(-2147205020,
+                throw new ComErrorException((int)M9420ErrorEnums.PhysicsError,
                    string.Format("PowerServoCompleted Error: " + ex.Message));
             }
             finally
@@ -2337,7 +2337,7 @@ namespace Keysight.M9420
             }
             catch (Exception ex)
             {
-                throw new ComErrorException(-2147205020,
+                throw new ComErrorException((int)M9420ErrorEnums.PhysicsError,
                    string.Format("Event_WaitUntilArmed Error: " + ex.Message));
             }
             finally
@@ -2356,7 +2356,7 @@ namespace Keysight.M9420
             }
             catch (Exception ex)
             {
-                throw new ComErrorException(-2147205020,
+                throw new ComErrorException((int)M9420ErrorEnums.PhysicsError,
                    string.Format("Event_WaitUntilArmed Error: " + ex.Message));
             }
             finally
@@ -2376,7 +2376,7 @@ namespace Keysight.M9420
             }
             catch (Exception ex)
             {
-                throw new ComErrorException(-2147205020,
+                throw new ComErrorException((int)M9420ErrorEnums.PhysicsError,
                    string.Format("HWCapabilityRequestCompleted Error: " + ex.Message));
             }
             finally
@@ -2398,7 +2398,7 @@ namespace Keysight.M9420
             }
             catch (Exception ex)
             {
-                throw new ComErrorException(-2147205020,
+                throw new ComErrorException((int)M9420ErrorEnums.PhysicsError,
                    string.Format("AnalogDebugRequest Error: " + ex.Message));
             }
             finally
@@ -2509,7 +2509,7 @@ namespace Keysight.M9420
             }
             catch (System.Runtime.InteropServices.ExternalException err)
             {
-                throw new ComErrorException(-2147205119,
+                throw new ComErrorException((int)M9420ErrorEnums.HardwareInitializationError,
                    string.Format("Error when start XApp : " + err.Message));
             }
         }
@@ -2524,7 +2524,7 @@ namespace Keysight.M9420
             }
             catch (Exception ex)
             {
-                throw new ComErrorException(-2147205020,
+                throw new ComErrorException((int)M9420ErrorEnums.PhysicsError,
                    string.Format("StartxSAProcess Error: " + ex.Message));
             }
         }
@@ -3308,7 +3308,7 @@ namespace Keysight.M9420
                     windowShape = Agilent.SAPhysics.PowerServo.FFTWindowShapeEnum.Gaussian;
                     break;
                 default:
-                    throw new ComErrorException(-2147205118,
+                    throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                         string.Format("Unmapped window shape {0}", Description.GetAttribute(Shape)));
             }
             return windowShape;
@@ -3347,7 +3347,7 @@ namespace Keysight.M9420
                     windowLength = Agilent.SAPhysics.PowerServo.FFTAcquisitionLength.LENGTH_2;
                     break;
                 default:
-                    throw new ComErrorException(-2147205118,
+                    throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                         string.Format("Unmapped window shape {0}", Description.GetAttribute(length)));
             }
             return windowLength;

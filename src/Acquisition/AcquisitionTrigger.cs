@@ -86,7 +86,7 @@ namespace Keysight.M9420.Acquisition
             {
                 if (value < 0)
                 {
-                    Session.ErrorQueue.NewErrorAndThrow(-2147205118, "Trigger Period must be greater than or equal to 0 samples.");
+                    Session.ErrorQueue.NewErrorAndThrow((int)M9420ErrorEnums.ParameterValidationError, "Trigger Period must be greater than or equal to 0 samples.");
                 }
                 mPeriod = value;
             }
@@ -115,7 +115,7 @@ namespace Keysight.M9420.Acquisition
                 if (value < 0)
                 {
                     throw new ComErrorException(
-                        -2147205118,
+                        (int)M9420ErrorEnums.ParameterValidationError,
                         "The Trigger Timeout value must be greater than equal to 0.0 seconds. ");
                 }
                 mTimeout = value;

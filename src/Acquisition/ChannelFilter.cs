@@ -30,7 +30,7 @@ namespace Keysight.M9420.Acquisition
             {
                 if (value < 0.0 || value> 1.0)
                 {
-                    throw new ComErrorException(-2147205118,
+                    throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                         "The Channel Filter Alpha value must be between 0 and 1 inclusive.");
                 }
                 mAlpha = value;
@@ -47,7 +47,7 @@ namespace Keysight.M9420.Acquisition
             {
                 if (value < 1.0)
                 {
-                    throw new ComErrorException(-2147205118,
+                    throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                         "The Channel Filter Bandwidth value must be greater than or equal to 1 Hz.");
                 }
                 mBandwidth = value;

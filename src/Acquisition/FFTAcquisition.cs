@@ -37,7 +37,7 @@ namespace Keysight.M9420.Acquisition
             {
                 if (!mBasebandFrequencyLimits.IsValid(value))
                 {
-                    throw new ComErrorException(-2147205118,
+                    throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                         mBasebandFrequencyLimits.RangeValidationErrorMessage(value, "BasebandFrequency", "Hz"));
                 }
                 mBasebandFrequency = value;
@@ -79,7 +79,7 @@ namespace Keysight.M9420.Acquisition
             {
                 if (!this.mSampleRateLimits.IsValid(value))
                 {
-                    throw new ComErrorException(-2147205118,
+                    throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                         this.mSampleRateLimits.RangeValidationErrorMessage(value, "Sample Rate", "Samples/s"));
                 }
                 mSampleRate = value;

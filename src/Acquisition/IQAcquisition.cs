@@ -37,7 +37,7 @@ namespace Keysight.M9420.Acquisition
             {
                 if (!mBasebandFrequencyLimits.IsValid(value))
                 {
-                    throw new ComErrorException(-2147205118,
+                    throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                         mBasebandFrequencyLimits.RangeValidationErrorMessage(value, "BasebandFrequency", "Hz"));
                 }
                 mBasebandFrequency = value;
@@ -80,7 +80,7 @@ namespace Keysight.M9420.Acquisition
             {
                 if (!this.mSampleRateLimits.IsValid(value))
                 {
-                    throw new ComErrorException(-2147205118,
+                    throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                         this.mSampleRateLimits.RangeValidationErrorMessage(value, "Sample Rate", "Samples/s"));
                 }
                 mSampleRate = value;
@@ -98,7 +98,7 @@ namespace Keysight.M9420.Acquisition
                 {
                     string msg = string.Format("The number of Samples {0} is outside of the licensed sample limits of [{1},{2}]",
                                                 value, mSampleLimits.Minimum, mSampleLimits.Maximum);
-                    throw new ComErrorException(-2147205118, msg);
+                    throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError, msg);
                 }
                 mSamples = value;
             }

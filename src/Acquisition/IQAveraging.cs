@@ -27,7 +27,7 @@ namespace Keysight.M9420.Acquisition
             {
                 if (value < 1)
                 {
-                    throw new ComErrorException(-2147205118,
+                    throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                         "The Averaging Count value must be greater than or equal to 1");
                 }
                 mCount = value;
@@ -44,7 +44,7 @@ namespace Keysight.M9420.Acquisition
             {
                 if (value < 0)
                 {
-                    throw new ComErrorException(-2147205118,
+                    throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                         "The Averaging Period value must be greater than or equal to 0");
                 }
                 mPeriod = value;

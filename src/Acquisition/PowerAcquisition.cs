@@ -47,7 +47,7 @@ namespace Keysight.M9420.Acquisition
             {
                 if (!mBasebandFrequencyLimits.IsValid(value))
                 {
-                    throw new ComErrorException(-2147205118,
+                    throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                         mBasebandFrequencyLimits.RangeValidationErrorMessage(value, "BasebandFrequency", "Hz"));
                 }
                 mBasebandFrequency = value;
@@ -63,7 +63,7 @@ namespace Keysight.M9420.Acquisition
             if (!mSampleLimits.IsValid(samples))
             {
                 string msg = string.Format("The required number of samples based on Duration and Bandwidth exceeds the licensed memory");
-                throw new ComErrorException(-2147205118, msg);
+                throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError, msg);
             }
         }
 
@@ -90,7 +90,7 @@ namespace Keysight.M9420.Acquisition
             {
                 if (!mBwLimits.IsValid(value))
                 {
-                    throw new ComErrorException(-2147205118,
+                    throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                         mBwLimits.RangeValidationErrorMessage(value, "Bandwidht", "Hz"));
                 }
                 mBandwidth = value;
@@ -114,7 +114,7 @@ namespace Keysight.M9420.Acquisition
             {
                 if (!mDurationLimits.IsValid(value))
                 {
-                    throw new ComErrorException(-2147205118,
+                    throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                         mDurationLimits.RangeValidationErrorMessage(value, "Duration", "Second"));
                 }
                 mDuration = value;

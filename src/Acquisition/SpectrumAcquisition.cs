@@ -49,7 +49,7 @@ namespace Keysight.M9420.Acquisition
             {
                 if (!mBasebandFrequencyLimits.IsValid( value))
                 {
-                    throw new ComErrorException( -2147205118,
+                    throw new ComErrorException( (int)M9420ErrorEnums.ParameterValidationError,
                         mBasebandFrequencyLimits.RangeValidationErrorMessage( value, "BasebandFrequency", "Hz"));
                 }
                 mBasebandFrequency = value;
@@ -104,7 +104,7 @@ namespace Keysight.M9420.Acquisition
             {
                 if (!mRBWLimits.IsValid(value))
                 {
-                    throw new ComErrorException(-2147205118,
+                    throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                         mRBWLimits.RangeValidationErrorMessage(value, "RBW", "Hz"));
                 }
                 mResolutionBandwidth = value;
@@ -137,7 +137,7 @@ namespace Keysight.M9420.Acquisition
             {
                 if (!mSpanLimits.IsValid(value))
                 {
-                    throw new ComErrorException(-2147205118,
+                    throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                     mSpanLimits.RangeValidationErrorMessage(value, "Span", "Hz"));
                 }
                 mSpan = value;

@@ -28,7 +28,7 @@ namespace Keysight.M9420.Acquisition
             {
                 if(value < 0)
                 {
-                    throw new ComErrorException(-2147205118,
+                    throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                         "The spectrum averaging Count must be greater than 0.");
                 }
                 mCount = value;

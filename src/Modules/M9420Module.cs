@@ -408,7 +408,7 @@ namespace Keysight.M9420.Modules
 
             if (!Finished)
             {
-                Session.ErrorQueue.NewError(-2147203107, "Measurement did not finish (WaitForData Timeout Occur)");
+                Session.ErrorQueue.NewError((int)M9420ErrorEnums.AcquisitionTimeout, "Measurement did not finish (WaitForData Timeout Occur)");
             }
 
             return Finished;
@@ -420,7 +420,7 @@ namespace Keysight.M9420.Modules
            
             if (!Finished)
             {
-                Session.ErrorQueue.NewErrorAndThrow(-2147205020, "Wait for PhysicsRequest to complete fail");  
+                Session.ErrorQueue.NewErrorAndThrow((int)M9420ErrorEnums.PhysicsError, "Wait for PhysicsRequest to complete fail");  
             }
             
             return Finished;
@@ -436,13 +436,13 @@ namespace Keysight.M9420.Modules
                        continue;
                     case "Physics Error:QueueServer.ExecuteAlgorithm - Measurement did not finish (Done0)":
                     case "Physics Error:PowerServoAlgorithm.RunPATestSequence - Measurement did not finish (Done0)":
-                        throw new ComErrorException(-2147203107, "Measurement did not finish (Done0)");
+                        throw new ComErrorException((int)M9420ErrorEnums.AcquisitionTimeout, "Measurement did not finish (Done0)");
                     case "Physics Error:PowerServoAlgorithm.RunPATestSequence - Time out on waiting for trigger!":
-                        throw new ComErrorException(-2147203107, "Time out on waiting for trigger!");
+                        throw new ComErrorException((int)M9420ErrorEnums.AcquisitionTimeout, "Time out on waiting for trigger!");
                     default:
                         break;
                 }
-                Session.ErrorQueue.NewError(-2147205020, error);
+                Session.ErrorQueue.NewError((int)M9420ErrorEnums.PhysicsError, error);
             }
             return;
         }
@@ -655,7 +655,7 @@ namespace Keysight.M9420.Modules
         public void ReadPowerServoManitudeData(ref double[] Data)
         {
             if(PowerServo.AcquisitionMode != AcquisitionMode.FFT)
-                 throw new ComErrorException(-2147203117, string.Format("Unable to GetManitudeData in {0} mode.", Description.GetAttribute(PowerServo.AcquisitionMode)));
+                 throw new ComErrorException((int)M9420ErrorEnums.InconsistentAcquisitionParameters, string.Format("Unable to GetManitudeData in {0} mode.", Description.GetAttribute(PowerServo.AcquisitionMode)));
 
             int DataLength = FFTAcquisition.Samples;
             bool Overload = false;
@@ -740,14 +740,14 @@ namespace Keysight.M9420.Modules
         public void GetPowerSpectrum(int CaptureID, ref double[] Data, ref bool Overload, ref double fStart, ref double fDelta)
         {
             if (this.AcquisitionMode != AcquisitionMode.Spectrum)
-                throw new ComErrorException(-2147203117,
+                throw new ComErrorException((int)M9420ErrorEnums.InconsistentAcquisitionParameters,
                        string.Format("Unable to GetPowerSpectrum in {0} mode.", Description.GetAttribute(this.AcquisitionMode)));
             if (!ArmCalled)
-                throw new ComErrorException(-2147203108, "Arm() must be called before GetPowerSpectrum()");
+                throw new ComErrorException((int)M9420ErrorEnums.NotArmedForTrigger, "Arm() must be called before GetPowerSpectrum()");
             if (this.SpectrumAcquisition.Bins <= 0)
-                throw new ComErrorException(-2147205112, string.Format("SpetrumAcqusition Bin equal {0}.", this.SpectrumAcquisition.Bins));
+                throw new ComErrorException((int)M9420ErrorEnums.InternalApplicationError, string.Format("SpetrumAcqusition Bin equal {0}.", this.SpectrumAcquisition.Bins));
             if (Data == null || Data.Length < this.SpectrumAcquisition.Bins)
-                throw new ComErrorException(-2147205118, "Data array length must be >= SpectrumAcquisition.Bins");
+                throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError, "Data array length must be >= SpectrumAcquisition.Bins");
 
             if (Simulated)
             {
@@ -767,10 +767,10 @@ namespace Keysight.M9420.Modules
         public void GetIQData(int CaptureID, int StartSample, int Samples, ref double[] Data, ref bool Overload)
         {
             if (this.AcquisitionMode != AcquisitionMode.IQ)
-                throw new ComErrorException(-2147203117,
+                throw new ComErrorException((int)M9420ErrorEnums.InconsistentAcquisitionParameters,
                        string.Format("Unable to GetIQData in {0} mode.", Description.GetAttribute(this.AcquisitionMode)));
             if (!ArmCalled)
-                throw new ComErrorException(-2147203108, "Arm() must be called before GetIQData()");
+                throw new ComErrorException((int)M9420ErrorEnums.NotArmedForTrigger, "Arm() must be called before GetIQData()");
             if (Data == null || Samples != Data.Length / 2)
                 Data = new double[Samples * 2];
 
@@ -795,10 +795,10 @@ namespace Keysight.M9420.Modules
         public void GetPower(int CaptureID, ref double power, ref bool Overload)
         {
              if (this.AcquisitionMode != AcquisitionMode.Power)
-                throw new ComErrorException(-2147203117,
+                throw new ComErrorException((int)M9420ErrorEnums.InconsistentAcquisitionParameters,
                        string.Format("Unable to GetPower in {0} mode.", Description.GetAttribute(this.AcquisitionMode)));
              if (!ArmCalled)
-                 throw new ComErrorException(-2147203108, "Arm() must be called before GetPower()");
+                 throw new ComErrorException((int)M9420ErrorEnums.NotArmedForTrigger, "Arm() must be called before GetPower()");
 
              if (Simulated)
              {
@@ -813,10 +813,10 @@ namespace Keysight.M9420.Modules
         public void GetFFTPower(int CaptureID, ref double power, ref bool Overload)
         {
             if (this.AcquisitionMode != AcquisitionMode.FFT)
-                throw new ComErrorException(-2147203117,
+                throw new ComErrorException((int)M9420ErrorEnums.InconsistentAcquisitionParameters,
                        string.Format("Unable to GetFFTPower in {0} mode.", Description.GetAttribute(this.AcquisitionMode)));
             if (!ArmCalled)
-                throw new ComErrorException(-2147203108, "Arm() must be called before GetFFTPower()");
+                throw new ComErrorException((int)M9420ErrorEnums.NotArmedForTrigger, "Arm() must be called before GetFFTPower()");
 
             if (Simulated)
             {
@@ -830,10 +830,10 @@ namespace Keysight.M9420.Modules
         public void GetManitudeData(int CaptureID, ref double[] Data, ref bool Overload)
         {
             if (this.AcquisitionMode != AcquisitionMode.FFT)
-                throw new ComErrorException(-2147203117,
+                throw new ComErrorException((int)M9420ErrorEnums.InconsistentAcquisitionParameters,
                        string.Format("Unable to GetManitudeData in {0} mode.", Description.GetAttribute(this.AcquisitionMode)));
             if (!ArmCalled)
-                throw new ComErrorException(-2147203108, "Arm() must be called before GetManitudeData()");
+                throw new ComErrorException((int)M9420ErrorEnums.NotArmedForTrigger, "Arm() must be called before GetManitudeData()");
 
             int DataLength = FFTAcquisition.Samples;
             if (Data == null || DataLength > Data.Length)
@@ -973,7 +973,7 @@ namespace Keysight.M9420.Modules
             {
                 if (value <= (0))
                 {
-                    throw new ComErrorException(-2147205118, "System timeout must be greater than 0.0 seconds.");
+                    throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError, "System timeout must be greater than 0.0 seconds.");
                 }
                 mSystemTimeout = value;
             }

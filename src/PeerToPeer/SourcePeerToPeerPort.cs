@@ -15,7 +15,7 @@ namespace Keysight.TelvaTor.PeerToPeer
         {
             if (driver == null)
             {
-                throw new ComErrorException(-2147205112, "Driver parameter must be provided.");
+                throw new ComErrorException((int)M9420ErrorEnums.InternalApplicationError, "Driver parameter must be provided.");
             }
 
             mDriver = driver;
@@ -33,7 +33,7 @@ namespace Keysight.TelvaTor.PeerToPeer
             }
             if (driver == null)
             {
-                throw new ComErrorException(-2147205112, "Driver parameter must be provided.");
+                throw new ComErrorException((int)M9420ErrorEnums.InternalApplicationError, "Driver parameter must be provided.");
             }
 
             mDriver = driver;
@@ -47,7 +47,7 @@ namespace Keysight.TelvaTor.PeerToPeer
             {
                 if (value != mRole)
                 {
-                    throw new ComErrorException(-2147205118,
+                    throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                         string.Format("{0} is not supported.", Description.GetAttribute(value)));
                 }
             }
@@ -70,7 +70,7 @@ namespace Keysight.TelvaTor.PeerToPeer
                 }
                 catch (System.Exception ex)
                 {
-                    throw new ComErrorException(-2147205020, ex.Message);
+                    throw new ComErrorException((int)M9420ErrorEnums.PhysicsError, ex.Message);
                 }
             }
         }
@@ -85,7 +85,7 @@ namespace Keysight.TelvaTor.PeerToPeer
                 }
                 catch (System.Exception ex)
                 {
-                    throw new ComErrorException(-2147205020, ex.Message);
+                    throw new ComErrorException((int)M9420ErrorEnums.PhysicsError, ex.Message);
                 }
             }
             else
@@ -104,7 +104,7 @@ namespace Keysight.TelvaTor.PeerToPeer
                 }
                 catch (System.Exception ex)
                 {
-                    throw new ComErrorException(-2147205020, ex.Message);
+                    throw new ComErrorException((int)M9420ErrorEnums.PhysicsError, ex.Message);
                 }
             }
             return true;
@@ -120,7 +120,7 @@ namespace Keysight.TelvaTor.PeerToPeer
                 }
                 catch (System.Exception ex)
                 {
-                    throw new ComErrorException(-2147205020, ex.Message);
+                    throw new ComErrorException((int)M9420ErrorEnums.PhysicsError, ex.Message);
                 }
             }
         }

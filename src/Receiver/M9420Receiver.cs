@@ -69,7 +69,7 @@ namespace Keysight.M9420.Receiver
             {
                 if (!mFrequencyLimits.IsValid(value))
                 {
-                    throw new ComErrorException(-2147205118,
+                    throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                     mFrequencyLimits.RangeValidationErrorMessage(value, "Frequence", "Hz"));
                 }
                     mFrequency = value;
@@ -89,7 +89,7 @@ namespace Keysight.M9420.Receiver
             {
                 if (!mPowerLimits.IsValid(value))
                 {
-                    throw new ComErrorException(-2147205118, 
+                    throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError, 
                     mPowerLimits.RangeValidationErrorMessage(value,"Power","dBm"));
                 }
                     mPower = value;
@@ -109,7 +109,7 @@ namespace Keysight.M9420.Receiver
             {
                 if (!mIFBwLimits.IsValid(value))
                 {
-                    throw new ComErrorException(-2147205118,
+                    throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                          mIFBwLimits.RangeValidationErrorMessage(value,"IFBandwidth","Hz"));
                 }
                     mIFBandwidth = value;
@@ -129,7 +129,7 @@ namespace Keysight.M9420.Receiver
             {
                 if(!mPeakToAverageLimits.IsValid(value))
                 {
-                    throw new ComErrorException(-2147205118,
+                    throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                          mPeakToAverageLimits.RangeValidationErrorMessage(value, "PeakToAverage", "dB"));
                 }
                     mPeakToAverage = value;
@@ -149,7 +149,7 @@ namespace Keysight.M9420.Receiver
                 if (Array.IndexOf(mInputPortLimits, value) == -1)
                 {
                     throw new ComErrorException(
-                       -2147205118, "Option Port does not support.");
+                       (int)M9420ErrorEnums.ParameterValidationError, "Option Port does not support.");
                 }
                     mInputPort = value;
             }
@@ -248,7 +248,7 @@ namespace Keysight.M9420.Receiver
             mDriver.Process(false, false);
             if (!mDriver.WaitForComplete(-1, false))
             {
-                mSession.ErrorQueue.NewErrorAndThrow(-2147205020,
+                mSession.ErrorQueue.NewErrorAndThrow((int)M9420ErrorEnums.PhysicsError,
                         "Wait for PhysicsRequest to complete fail");
             }
             mDriver.UpdateReceiverState();

@@ -63,7 +63,7 @@ namespace Keysight.M9420.Source
             {
                 if (!mFrequencyLimits.IsValid(value))
                 {
-                    throw new ComErrorException(-2147205118,
+                    throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                         mFrequencyLimits.RangeValidationErrorMessage(value, "Frequence", "Hz"));
                 }
                 mFrequency = value;
@@ -76,13 +76,13 @@ namespace Keysight.M9420.Source
             {
                 if (!mPowerLevelLimits.IsValid(value))
                 {
-                    throw new ComErrorException(-2147205118,
+                    throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                         mPowerLevelLimits.RangeValidationErrorMessage(value, "PowerLevel", "dBm"));
                 }
                 //UCAL check
                 if (value > 18)
                 {
-                    mSession.ErrorQueue.NewError(-2147205108, "The instrument is in UCAL state.");
+                    mSession.ErrorQueue.NewError((int)M9420ErrorEnums.UCAL, "The instrument is in UCAL state.");
                 }
 
                 mPowerLevel = value;
@@ -100,7 +100,7 @@ namespace Keysight.M9420.Source
             {
                 if (Array.IndexOf<Port>(mOutputPortLimits, value) == -1)
                 {
-                    throw new ComErrorException(-2147205118,
+                    throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                         "Does not support this port");
                 }
                 mOutputPort = value;
@@ -201,7 +201,7 @@ namespace Keysight.M9420.Source
             {
                 if (!mBasebandFrequencyLimits.IsValid(value))
                 {
-                    throw new ComErrorException(-2147205118,
+                    throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                         mBasebandFrequencyLimits.RangeValidationErrorMessage(value, "BasebandFrequency", "Hz"));
                 }
                 mBasebandFrequency = value;
@@ -214,7 +214,7 @@ namespace Keysight.M9420.Source
             {
                 if (!mBasebandPowerLimits.IsValid(value))
                 {
-                    throw new ComErrorException(-2147205118,
+                    throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                         mBasebandPowerLimits.RangeValidationErrorMessage(value, "BasebandPower", "dB"));
                 }
                 mBasebandPower = value;
@@ -227,7 +227,7 @@ namespace Keysight.M9420.Source
             {
                 if (!mBasebandPowerLimits.IsValid(value))
                 {
-                    throw new ComErrorException(-2147205118,
+                    throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                         mBasebandPowerLimits.RangeValidationErrorMessage(value, "BasebandBlankPower", "dB"));
                 }
                 mBasebandBlankPower = value;
@@ -255,7 +255,7 @@ namespace Keysight.M9420.Source
             {
                 if (!M9420ParameterLimits.BASEBAND_DELAY_LIMITS.IsValid(value))
                 {
-                    throw new ComErrorException(-2147205118, string.Format("The Baseband Delay value {0:0.0#} is outside the range [{1:0.0#},{2:0.0#}] ns.",
+                    throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError, string.Format("The Baseband Delay value {0:0.0#} is outside the range [{1:0.0#},{2:0.0#}] ns.",
                         value * 1000000000, M9420ParameterLimits.BASEBAND_DELAY_LIMITS.Minimum * 1000000000,
                         M9420ParameterLimits.BASEBAND_DELAY_LIMITS.Maximum * 1000000000));
                 }
@@ -269,7 +269,7 @@ namespace Keysight.M9420.Source
             {
                 if (!M9420ParameterLimits.BASEBAND_GAIN_BALANCE_LIMITS.IsValid(value))
                 {
-                    throw new ComErrorException(-2147205118, string.Format("The Baseband Gain Balance value {0:0.0#} is outside the range [{1:0.0#},{2:0.0#}] dB.",
+                    throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError, string.Format("The Baseband Gain Balance value {0:0.0#} is outside the range [{1:0.0#},{2:0.0#}] dB.",
                         value, M9420ParameterLimits.BASEBAND_GAIN_BALANCE_LIMITS.Minimum,
                         M9420ParameterLimits.BASEBAND_GAIN_BALANCE_LIMITS.Maximum));
                 }
@@ -370,7 +370,7 @@ namespace Keysight.M9420.Source
                     }
                     catch (Exception comEx)
                     {
-                        throw new ComErrorException(-2147205020, comEx.Message);
+                        throw new ComErrorException((int)M9420ErrorEnums.PhysicsError, comEx.Message);
                     }
                 }
             }
@@ -394,7 +394,7 @@ namespace Keysight.M9420.Source
             }
             catch (Exception comEx)
             {
-                throw new ComErrorException(-2147205020, comEx.Message);
+                throw new ComErrorException((int)M9420ErrorEnums.PhysicsError, comEx.Message);
             }
         }
 
@@ -412,7 +412,7 @@ namespace Keysight.M9420.Source
             }
             catch (Exception comEx)
             {
-                throw new ComErrorException(-2147205020, comEx.Message);
+                throw new ComErrorException((int)M9420ErrorEnums.PhysicsError, comEx.Message);
             }
         }
 
@@ -430,7 +430,7 @@ namespace Keysight.M9420.Source
             }
             catch (Exception comEx)
             {
-                throw new ComErrorException(-2147205020, comEx.Message);
+                throw new ComErrorException((int)M9420ErrorEnums.PhysicsError, comEx.Message);
             }
         }
 
@@ -448,7 +448,7 @@ namespace Keysight.M9420.Source
             }
             catch (Exception comEx)
             {
-                throw new ComErrorException(-2147205020, comEx.Message);
+                throw new ComErrorException((int)M9420ErrorEnums.PhysicsError, comEx.Message);
             }
         }
         #endregion
@@ -498,7 +498,7 @@ namespace Keysight.M9420.Source
                 bool result = mDriver.WaitForComplete(-1, false);
                 if (!result)
                 {
-                    mSession.ErrorQueue.NewErrorAndThrow(-2147205020, "Wait for Source PhysicsRequest to complete fail");
+                    mSession.ErrorQueue.NewErrorAndThrow((int)M9420ErrorEnums.PhysicsError, "Wait for Source PhysicsRequest to complete fail");
                 }
                 mDriver.UpdateSourceState();
                 mDriver.ReportError(true);
@@ -506,7 +506,7 @@ namespace Keysight.M9420.Source
             }
             catch (Exception excep)
             {
-                throw new ComErrorException(-2147205020, excep.Message);
+                throw new ComErrorException((int)M9420ErrorEnums.PhysicsError, excep.Message);
             }
         }
 
@@ -524,7 +524,7 @@ namespace Keysight.M9420.Source
             }
             catch (Exception excep)
             {
-                throw new ComErrorException(-2147205020, excep.Message);
+                throw new ComErrorException((int)M9420ErrorEnums.PhysicsError, excep.Message);
             }
         }
 
@@ -543,7 +543,7 @@ namespace Keysight.M9420.Source
             }
             catch (Exception excep)
             {
-                throw new ComErrorException(-2147205020, excep.Message);
+                throw new ComErrorException((int)M9420ErrorEnums.PhysicsError, excep.Message);
             }
         }
 
@@ -562,7 +562,7 @@ namespace Keysight.M9420.Source
             }
             catch (Exception excep)
             {
-                throw new ComErrorException(-2147205020, excep.Message);
+                throw new ComErrorException((int)M9420ErrorEnums.PhysicsError, excep.Message);
             }
         }
 
@@ -581,7 +581,7 @@ namespace Keysight.M9420.Source
             }
             catch (Exception excep)
             {
-                throw new ComErrorException(-2147205020, excep.Message);
+                throw new ComErrorException((int)M9420ErrorEnums.PhysicsError, excep.Message);
             }
         }
 
@@ -600,7 +600,7 @@ namespace Keysight.M9420.Source
             }
             catch (Exception excep)
             {
-                throw new ComErrorException(-2147205020, excep.Message);
+                throw new ComErrorException((int)M9420ErrorEnums.PhysicsError, excep.Message);
             }
         }
 
@@ -618,7 +618,7 @@ namespace Keysight.M9420.Source
             }
             catch (Exception excep)
             {
-                throw new ComErrorException(-2147205020, excep.Message);
+                throw new ComErrorException((int)M9420ErrorEnums.PhysicsError, excep.Message);
             }
         }
 
@@ -635,7 +635,7 @@ namespace Keysight.M9420.Source
             }
             catch (Exception excep)
             {
-                throw new ComErrorException(-2147205020, excep.Message);
+                throw new ComErrorException((int)M9420ErrorEnums.PhysicsError, excep.Message);
             }
         }
 
@@ -655,7 +655,7 @@ namespace Keysight.M9420.Source
             }
             catch (Exception excep)
             {
-                throw new ComErrorException(-2147205020, excep.Message);
+                throw new ComErrorException((int)M9420ErrorEnums.PhysicsError, excep.Message);
             }
         }
 
@@ -672,7 +672,7 @@ namespace Keysight.M9420.Source
             }
             catch (Exception excep)
             {
-                throw new ComErrorException(-2147205020, excep.Message);
+                throw new ComErrorException((int)M9420ErrorEnums.PhysicsError, excep.Message);
             }
         }
 
@@ -691,7 +691,7 @@ namespace Keysight.M9420.Source
             }
             catch (Exception excep)
             {
-                throw new ComErrorException(-2147205020, excep.Message);
+                throw new ComErrorException((int)M9420ErrorEnums.PhysicsError, excep.Message);
             }
         }
 
@@ -708,7 +708,7 @@ namespace Keysight.M9420.Source
             }
             catch (Exception excep)
             {
-                throw new ComErrorException(-2147205020, excep.Message);
+                throw new ComErrorException((int)M9420ErrorEnums.PhysicsError, excep.Message);
             }
         }
 
@@ -728,7 +728,7 @@ namespace Keysight.M9420.Source
             bool result = mDriver.WaitForComplete(-1, false);
             if (!result)
             {
-                mSession.ErrorQueue.NewErrorAndThrow(-2147205020, "Wait for Source PhysicsRequest to complete fail");
+                mSession.ErrorQueue.NewErrorAndThrow((int)M9420ErrorEnums.PhysicsError, "Wait for Source PhysicsRequest to complete fail");
             }
             mDriver.UpdateSourceState();
         }

@@ -51,7 +51,7 @@ namespace Keysight.M9420.Util
                     return (Enum)item.Key;
                 }
             }
-            throw new Util.ComErrorException(-2147205118, string.Format("No matching value {0} in Type {1}", description, type.Name));
+            throw new Util.ComErrorException((int)M9420ErrorEnums.ParameterValidationError, string.Format("No matching value {0} in Type {1}", description, type.Name));
         }
     }
     public class ComErrorException : System.Runtime.InteropServices.COMException
@@ -140,7 +140,7 @@ namespace Keysight.M9420.Util
             if (!IsEmpty)
             {
                 NewError(code, message);
-                throw new ComErrorException((int)M9420ErrorEnums.CheckErrorQueue, Description.GetAttribute((Enum)M9420ErrorEnums.CheckErrorQueue));
+                throw new ComErrorException((int)M9420ErrorEnums.CheckErrorQueue, Description.GetAttribute(M9420ErrorEnums.CheckErrorQueue));
             }
             else
                 throw new ComErrorException(code, message);
@@ -152,7 +152,7 @@ namespace Keysight.M9420.Util
             if (!IsEmpty)
             {
                 NewError(code, message);
-                throw new ComErrorException((int)M9420ErrorEnums.CheckErrorQueue, Description.GetAttribute((Enum)M9420ErrorEnums.CheckErrorQueue));
+                throw new ComErrorException((int)M9420ErrorEnums.CheckErrorQueue, Description.GetAttribute(M9420ErrorEnums.CheckErrorQueue));
             }
             else
                 throw new ComErrorException(code, message, ex);
