@@ -2125,8 +2125,7 @@ namespace Keysight.M9420
             {
                 foreach (string s in errors)
                 {
-                    string errorType = s;
-                    switch (errorType)
+                    switch (s)
                     {
                         // Ignore this error.
                         case "Error":
@@ -2489,7 +2488,7 @@ namespace Keysight.M9420
         }
         #endregion
 
-        #region --
+        #region X-App
 
         public void StartXApp(int chassis, int slot, bool disableCloseButton, ref int hislipPort)
         {

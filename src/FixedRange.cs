@@ -55,8 +55,7 @@ namespace Keysight.M9420
 		/// <returns>Message detail</returns>
 		public string RangeValidationErrorMessage(T value, string fieldName, string units)
 		{
-			var msg = string.Format("The {0} value {1} is not in the valid range [{2},{3}] {4}.", fieldName, value, this.Minimum, this.Maximum, units);
-			return msg;
+			return string.Format("The {0} value {1} is not in the valid range [{2},{3}] {4}.", fieldName, value, this.Minimum, this.Maximum, units);
 		}
 	}
 }

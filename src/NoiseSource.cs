@@ -29,28 +29,22 @@ namespace Keysight.M9420
 
         public string Open(string name)
         {
-            string returnstr = null;
             if (mSimulated)
             {
-                returnstr = "Connect Successful";
-                return returnstr;
+                return "Connect Successful";
             }
 
-            returnstr = mDriver.NoiseSource_Open(name);
-            return returnstr;
+            return mDriver.NoiseSource_Open(name);
         }
 
         public string Close(string name)
         {
-            string returnstr = null;
             if (mSimulated)
             {
-                returnstr = "DisConnect";
-                return returnstr;
+                return "DisConnect";
             }
 
-            returnstr = mDriver.NoiseSource_Close(name);
-            return returnstr;
+            return mDriver.NoiseSource_Close(name);
         }
     }
 }

@@ -971,7 +971,7 @@ namespace Keysight.M9420.Modules
             get { return mSystemTimeout; }
             set
             {
-                if (value <= (0))
+                if (value <= 0)
                 {
                     throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError, "System timeout must be greater than 0.0 seconds.");
                 }

@@ -14,12 +14,10 @@ namespace Keysight.M9420.Modules
         public IM9420 CreateModule(string resourceName, bool simulate, string options)
         {
             DynamicResolver.InitialResolver();
-            M9420Module module = null;
                 try
                 {
                 ApiSession session = new ApiSession(simulate, options);
-                module = new M9420Module(resourceName, session, options);
-                return module;
+                return new M9420Module(resourceName, session, options);
                 
                 }
                 catch (Exception e)

@@ -40,9 +40,9 @@ namespace Keysight.M9420.Util
         #region Properties
         internal static FixedRange<double> FREQUENCY_LIMITS = FREQUENCY_504_LIMITS;
         internal static FixedRange<double> INPUT_POWER_LIMITS =
-                    new FixedRange<double>(-200.0, (33));
+                    new FixedRange<double>(-200.0, 33);
         internal static FixedRange<double> OUTPUT_POWER_LIMITS =
-                    new FixedRange<double>(-150.0, (10));
+                    new FixedRange<double>(-150.0, 10);
         internal static FixedRange<double> SAMPLE_RATE_LIMITS=SAMPLE_RATE_B40_LIMITS;
         internal static FixedRange<int> SAMPLES_LIMITS= SAMPLES_M02_LIMITS;
         internal static FixedRange<int> POWERACQUISITION_SAMPLES_LIMITS= SAMPLES_M02_LIMITS;
