@@ -196,12 +196,14 @@ namespace Keysight.M9420
 
                 manufacturer = "Keysight Technologies";
 
-                RegistryKey key = Registry.LocalMachine.OpenSubKey(
-                    "SOFTWARE\\Keysight\\MTRX");
-                if (key != null)
+                using (RegistryKey key = Registry.LocalMachine.OpenSubKey(
+                    "SOFTWARE\\Keysight\\MTRX"))
                 {
-                    object o = key.GetValue("FirmwareVersion");
-                    FirmwareRevision = o as string;
+                    if (key != null)
+                    {
+                        object o = key.GetValue("FirmwareVersion");
+                        FirmwareRevision = o as string;
+                    }
                 }
                 trx.SetLEDStatus(0);
                 trx.SetLEDStatus(1);
@@ -719,7 +721,7 @@ namespace Keysight.M9420
                 default:
                     throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                         "Unsupported ExternalTrigger source: "
-                        + Description.GetAttribute(this.mTRX.M9420Receiver.ExternalTrigger.Source));
+                        + Description.GetAttribute(this.mTRX.M9420Source.ExternalTrigger.Source));
             }
             this.PowerServoRequest.VsgTriggerSource = physicsTriggerSource;
 
@@ -1704,6 +1706,7 @@ namespace Keysight.M9420
             if (waitTimeOutHappened == false)
                 m_NeedPowerServoRequestAbort = true;
 
+            ReportPhysicsError(ref errorInformation);
             ReportError(false);
 
             return waitTimeOutHappened;
@@ -2173,23 +2176,29 @@ namespace Keysight.M9420
             const int VI_ATTR_PXI_CHASSIS = 0x3FFF0206;
             const int VI_ATTR_PXI_SLOT = 0x3FFF00E8;
 
-            status = AgVisa32.viGetAttribute(
-                index, VI_ATTR_PXI_CHASSIS, out chassis);
-            if (status < 0)
+            try
             {
-                throw new ComErrorException((int)M9420ErrorEnums.HardwareInitializationError,
-                    string.Format("viGetAttribute fail to get VI_ATTR_PXI_CHASSIS, error code : {0}", status));
-            }
+                status = AgVisa32.viGetAttribute(
+                    index, VI_ATTR_PXI_CHASSIS, out chassis);
+                if (status < 0)
+                {
+                    throw new ComErrorException((int)M9420ErrorEnums.HardwareInitializationError,
+                        string.Format("viGetAttribute fail to get VI_ATTR_PXI_CHASSIS, error code : {0}", status));
+                }
 
-            status = AgVisa32.viGetAttribute(
-                index, VI_ATTR_PXI_SLOT, out slot);
-            if (status < 0)
+                status = AgVisa32.viGetAttribute(
+                    index, VI_ATTR_PXI_SLOT, out slot);
+                if (status < 0)
+                {
+                    throw new ComErrorException((int)M9420ErrorEnums.HardwareInitializationError,
+                        string.Format("viGetAttribute fail to get VI_ATTR_PXI_CHASSIS, error code : {0}", status));
+                }
+            }
+            finally
             {
-                throw new ComErrorException((int)M9420ErrorEnums.HardwareInitializationError,
-                    string.Format("viGetAttribute fail to get VI_ATTR_PXI_CHASSIS, error code : {0}", status));
+                AgVisa32.viClose(index);
+                AgVisa32.viClose(session);
             }
-
-            AgVisa32.viClose(index);
         }
 
         private void ReportPhysicsError(ref string[] errorInformation)
@@ -2563,6 +2572,7 @@ namespace Keysight.M9420
                 AgVisa32.viClose(visuIndex);
                 System.Threading.Thread.Sleep(3000);
             } while (!id.StartsWith("Keysight Technologies,M942") && timer.ElapsedMilliseconds < 600000);
+            AgVisa32.viClose(visuSession);
 
         }
         #endregion

@@ -26,7 +26,7 @@ namespace Keysight.M9420
 			ResolverFolders.Add(Path.Combine(xSAPath, "Common"));
 
 			// Fundamental
-			fundamentalPath = Path.GetDirectoryName(xSAPath);
+			fundamentalPath = xSAPath == String.Empty ? String.Empty : Path.GetDirectoryName(xSAPath);
 			ResolverFolders.Add(fundamentalPath);
 
 			InitializeResolverAssemblies();
@@ -194,9 +194,9 @@ namespace Keysight.M9420
 			string loadedFrom = "";
 			if (assembly == null && !_failLoadedAssembliesDic.Keys.Contains(requestedAssemblyName.FullName))
 			{
-				try
+				foreach (string resolverPath in ResolverFolders)
 				{
-					foreach (string resolverPath in ResolverFolders)
+					try
 					{
 						if (null != (assembly = LoadAssembly(resolverPath, requestedAssemblyName)))
 						{
@@ -204,10 +204,10 @@ namespace Keysight.M9420
 							break;
 						}
 					}
-				}
-				catch (Exception)
-				{
-					assembly = null;
+					catch (Exception)
+					{
+						assembly = null;
+					}
 				}
 			}
 

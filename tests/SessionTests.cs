@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Runtime.Remoting;
@@ -66,6 +67,7 @@ namespace Keysight.M9420.Tests
         {
             var error = Assert.Throws<Exception>(() => Hardware("PXI0::NOWHERE::INSTR"));
             Assert.Contains("viGetAttribute fail", error.Message);
+            Assert.Equal((int)M9420ErrorEnums.HardwareInitializationError, Assert.IsType<ComErrorException>(error.InnerException).HResult);
         }
 
         [Fact]
@@ -170,16 +172,37 @@ namespace Keysight.M9420.Tests
             Assert.Equal("", session.GetFlag("MultInst"));
         }
 
+        private sealed class CountingSession : BaseApiSession
+        {
+            internal int Queued;
+
+            public CountingSession() : base(true)
+            {
+            }
+
+            public override void NotifyOfErrorEvent(ErrorQueueEvent queueEventType)
+            {
+                if (queueEventType == ErrorQueueEvent.NewErrorQueued)
+                {
+                    Queued++;
+                }
+            }
+        }
+
         [Fact]
         public void ErrorQueueAnswersInOrderAndThrowsOnceFilled()
         {
-            ErrorQueue queue = new ApiSession(true).ErrorQueue;
+            var session = new CountingSession();
+            ErrorQueue queue = session.ErrorQueue;
             var first = Assert.Throws<ComErrorException>(() => queue.NewErrorAndThrow(-1, "first"));
             Assert.Equal(-1, first.HResult);
+            Assert.Throws<ComErrorException>(() => queue.NewErrorAndThrow(-1, "first", new Exception()));
+            Assert.Equal(0, session.Queued);
             queue.NewError(-2, "second");
             queue.NewError(-3, "third");
             var checkQueue = Assert.Throws<ComErrorException>(() => queue.NewErrorAndThrow(-4, "fourth"));
             Assert.Equal((int)M9420ErrorEnums.CheckErrorQueue, checkQueue.HResult);
+            Assert.Equal(3, session.Queued);
 
             int code;
             string message = null;
@@ -213,6 +236,20 @@ namespace Keysight.M9420.Tests
             }
             string location = AppDomain.CurrentDomain.GetAssemblies().Single(a => a.GetName().Name == "Agilent.SAPhysics").Location;
             Assert.Equal(Path.Combine(baseDirectory, "Agilent.SA.xSA"), Path.GetDirectoryName(location));
+
+            string bare = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;
+            string example = Path.Combine(baseDirectory, "..", "..", "..", "..", "example", "bin", "Debug", "net48", "M9420Example.exe");
+            foreach (string file in new[] { example, Path.Combine(baseDirectory, "Keysight.M9420.dll"), Path.Combine(baseDirectory, "MathNet.Numerics.dll") })
+            {
+                File.Copy(file, Path.Combine(bare, Path.GetFileName(file)));
+            }
+            var start = new ProcessStartInfo("mono", "M9420Example.exe") { WorkingDirectory = bare, UseShellExecute = false, RedirectStandardError = true };
+            using (Process run = Process.Start(start))
+            {
+                Assert.Contains("Agilent.SAPhysics", run.StandardError.ReadToEnd());
+                run.WaitForExit();
+            }
+            Directory.Delete(bare, true);
         }
     }
 }

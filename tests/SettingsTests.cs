@@ -75,6 +75,11 @@ namespace Keysight.M9420.Tests
                 source.ExternalTrigger.TriggerDelay = 1e-3;
                 var delay = Assert.Throws<ComErrorException>(() => source.Apply());
                 Assert.Contains("TriggerDelay cannot be non zero", delay.Message);
+                source.ExternalTrigger.TriggerDelay = 0;
+                source.ExternalTrigger.Source = TriggersEnum.PXIAutoTrigger;
+                var trigger = Assert.Throws<ComErrorException>(() => source.Apply());
+                Assert.Contains("Backplane Auto Assigned Trigger", trigger.Message);
+                source.ExternalTrigger.Source = TriggersEnum.FrontPanelTrigger;
 
                 source.Reset();
                 Assert.Equal(1e9, source.Frequency);
@@ -97,6 +102,12 @@ namespace Keysight.M9420.Tests
                 module.Apply();
                 Assert.True(module.Diagnostics.TestTime[0] > 0);
             }
+            using (IM9420 module = SessionTests.Simulated())
+            {
+                module.M9420Receiver.Frequency = 3e9;
+                module.Reset();
+                Assert.Equal(1e9, module.M9420Receiver.Frequency);
+            }
         }
 
         [Fact]
@@ -105,6 +116,7 @@ namespace Keysight.M9420.Tests
             using (IM9420 module = SessionTests.Simulated())
             {
                 Assert.Throws<ComErrorException>(() => module.SpectrumAcquisition.Averaging.Count = -1);
+                Assert.Throws<ComErrorException>(() => module.SpectrumAcquisition.Averaging.Count = 0);
                 int minimum, maximum;
                 module.IQAcquisition.SampleLimits(out minimum, out maximum);
                 Assert.Throws<ComErrorException>(() => module.IQAcquisition.Samples = maximum + 1);

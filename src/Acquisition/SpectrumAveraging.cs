@@ -26,7 +26,7 @@ namespace Keysight.M9420.Acquisition
             }
             set
             {
-                if(value < 0)
+                if(value <= 0)
                 {
                     throw new ComErrorException((int)M9420ErrorEnums.ParameterValidationError,
                         "The spectrum averaging Count must be greater than 0.");

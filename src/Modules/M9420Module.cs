@@ -130,8 +130,8 @@ namespace Keysight.M9420.Modules
         [DllImport("kernel32.dll", EntryPoint = "SetProcessWorkingSetSize")]
         public static extern int SetProcessWorkingSetSize(
                      IntPtr process,
-                    int minSize,
-                     int maxSize);
+                    IntPtr minSize,
+                     IntPtr maxSize);
 
         private ApiSession Session
         {
@@ -342,6 +342,7 @@ namespace Keysight.M9420.Modules
         {
             if (Simulated)
             {
+                DefaultSettings();
                 return;
             }
 
@@ -1095,7 +1096,7 @@ namespace Keysight.M9420.Modules
             GC.WaitForPendingFinalizers();
             if (Environment.OSVersion.Platform == PlatformID.Win32NT)
             {
-                SetProcessWorkingSetSize(Process.GetCurrentProcess().Handle, -1, -1);
+                SetProcessWorkingSetSize(Process.GetCurrentProcess().Handle, (IntPtr)(-1), (IntPtr)(-1));
             }
         }
     }

@@ -57,6 +57,7 @@ namespace Keysight.M9420.Modules
             var exeFile = Assembly.GetExecutingAssembly().Location;
             setup.ApplicationBase = Path.GetDirectoryName(exeFile);
             mLocalAppDomain = AppDomain.CreateDomain(appDomain, null, setup);
+            AppDomain.CurrentDomain.AssemblyResolve -= CurrentDomain_AssemblyResolve;
             AppDomain.CurrentDomain.AssemblyResolve += new ResolveEventHandler(CurrentDomain_AssemblyResolve);
             return true;
         }
@@ -98,6 +99,7 @@ namespace Keysight.M9420.Modules
         public void ReleaseResources()
         {
             DynamicResolver.Dispose();
+            AppDomain.CurrentDomain.AssemblyResolve -= CurrentDomain_AssemblyResolve;
         }
         private static readonly List<M9420Module> m9420ModuleSet = new List<M9420Module>();
     }

@@ -22,7 +22,7 @@ namespace Keysight.M9420.Modules
                 }
                 catch (Exception e)
                 {
-                    throw new Exception("Can not creat M9420 Module.Error: " + e.Message);
+                    throw new Exception("Can not creat M9420 Module.Error: " + e.Message, e);
                 }
             
         }

@@ -136,7 +136,6 @@ namespace Keysight.M9420.Util
 
         public void NewErrorAndThrow(int code, string message)
         {
-            mSession.NotifyOfErrorEvent(ErrorQueueEvent.NewErrorQueued);
             if (!IsEmpty)
             {
                 NewError(code, message);
@@ -148,7 +147,6 @@ namespace Keysight.M9420.Util
 
         public void NewErrorAndThrow(int code, string message, Exception ex)
         {
-            mSession.NotifyOfErrorEvent(ErrorQueueEvent.NewErrorQueued);
             if (!IsEmpty)
             {
                 NewError(code, message);
