@@ -1707,7 +1707,7 @@ namespace Keysight.M9420
                 m_NeedPowerServoRequestAbort = true;
 
             ReportPhysicsError(ref errorInformation);
-            ReportError(false);
+            ProcessError(errorInformation, false);
 
             return waitTimeOutHappened;
 
